@@ -1,0 +1,8 @@
+/// <summary>
+/// Outcome of using an ability; CanDeselect also reports success.
+/// </summary>
+public enum AbilityReturn {
+    Failed,
+    Success,
+    CanDeselect
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// State reported by an IAction while it runs.
+/// </summary>
+public enum ActionState {
+	InProgress,
+	Finished,
+	Failed
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Flag passive with no behaviour of its own; checked by type.
+/// </summary>
+class Charge : PassiveAbility
+{
+	public Charge()
+		: base()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Flag passive with no behaviour of its own; checked by type.
+/// </summary>
+class DoubleStrike : PassiveAbility
+{
+	public DoubleStrike() : base()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type; its presence on a unit is what counts.
+/// </summary>
+class ElfType : UnitTypePassive
+{
+	public ElfType()
+	: base()
+	{
+	}
+}

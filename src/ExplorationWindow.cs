@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ExplorationWindow : ModalWindow
+{
+   //--------------------------------------------------------------------------------
+   public Text  _text;
+   public Image _image;
+
+   private ExplorablePlaceController _place;
+   private OwnedObjectController     _visitor;
+
+   //--------------------------------------------------------------------------------
+   public static ExplorationWindow Create(ExplorablePlaceController place,
+                                          OwnedObjectController     visitor)
+   {
+      // Main text and info text both come from the place; exploring is deferred until the player
+      // confirms.
+      ExplorationWindow newSpell = CreateModal<ExplorationWindow>("explorationWindowPrefab");
+
+      newSpell._place        = place;
+      newSpell._visitor      = visitor;
+      newSpell._mainText.text = place.GetMainText();
+      newSpell._text.text = place.GetInfoText();
+      return newSpell;
+   }
+
+
+   //--------------------------------------------------------------------------------
+   /// <summary>
+   /// The UI script that is referenced by the button "Continue."
+   /// </summary>
+   public void OnContinue()
+   {
+      // Exploration runs before the window closes, so any window it opens is created while this
+      // one is still present.
+      _place.Explore(_visitor);
+      this.Close();
+   }
+}

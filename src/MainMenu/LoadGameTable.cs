@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace MainMenu
+{
+    public class LoadGameTable : SavedGamesTable
+    {
+        public LoadGamePage _loadGamePage;
+
+        /// <summary>
+        /// Selecting the row that is already selected loads it at once; any other row just becomes
+        /// the selection.
+        /// </summary>
+        protected override void OnItemSelect(Transform selection)
+        {
+            if (_selection == selection)
+            {
+                _loadGamePage.OnClickNext();
+            }
+            else
+            {
+                base.OnItemSelect(selection);
+            }
+        }   
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Resources kept by a player.
+/// </summary>
+public enum ResourceType {
+    GOLD,
+    MANA
+}
