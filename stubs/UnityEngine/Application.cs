@@ -1,0 +1,122 @@
+// A stand-in for Unity: Application, PlayerPrefs kept in a file under persistentDataPath, Debug
+// writing to standard error, KeyCode and Assertions.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        /// <summary>GAME_DATA_PATH, else a folder under the user's home.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "hexgame");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string dataPath { get { return Path.Combine(persistentDataPath, "data"); } }
+
+        public static bool isPlaying { get { return true; } }
+
+        /// <summary>Set by Quit; the host ends when it sees it.</summary>
+        public static bool isQuitting { get; private set; }
+
+        public static void Quit()
+        {
+            isQuitting = true;
+        }
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> _values;
+        static string _file;
+
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+                if (_values == null || file != _file)
+                {
+                    _file = file;
+                    _values = new Dictionary<string, string>();
+                    if (File.Exists(file))
+                    {
+                        foreach (string line in File.ReadAllLines(file))
+                        {
+                            int tab = line.IndexOf('\t');
+                            if (tab > 0) _values[line.Substring(0, tab)] = line.Substring(tab + 1).Replace("\\n", "\n");
+                        }
+                    }
+                }
+                return _values;
+            }
+        }
+
+        static void Set(string key, string value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        public static void Save()
+        {
+            File.WriteAllLines(_file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"),
+                               Values.Select(p => p.Key + "\t" + p.Value.Replace("\n", "\\n")));
+        }
+
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void SetString(string key, string value) { Set(key, value); }
+        public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
+        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
+        public static int GetInt(string key, int defaultValue = 0) { int v; return Values.ContainsKey(key) && int.TryParse(Values[key], NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
+        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
+        public static float GetFloat(string key, float defaultValue = 0f) { float v; return Values.ContainsKey(key) && float.TryParse(Values[key], NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Console.Error.WriteLine(message); }
+        public static void LogWarning(object message) { Console.Error.WriteLine("warning: " + message); }
+        public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
+
+        /// <summary>Also kept in PlayerLoop.Errors, so a reader can see what Unity would have logged.</summary>
+        public static void LogException(Exception exception)
+        {
+            PlayerLoop.Errors.Add(exception);
+            Console.Error.WriteLine("exception: " + exception);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+    }
+
+    public enum KeyCode { None, Escape, Return, Space, Mouse0, Mouse1 }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+        public static void IsTrue(bool condition, string message = null)
+        {
+            if (!condition) throw new Exception("Assertion failed: " + message);
+        }
+
+        public static void IsFalse(bool condition, string message = null) { IsTrue(!condition, message); }
+        public static void IsNotNull(object value, string message = null) { IsTrue(value != null, message); }
+        public static void IsNull(object value, string message = null) { IsTrue(value == null, message); }
+        public static void AreEqual<T>(T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message); }
+    }
+}

@@ -1,0 +1,323 @@
+// A stand-in for Unity: renderers, meshes, materials, textures, colliders, audio, particles,
+// the Animator and the Camera. Nothing is drawn; values are kept where the game reads them back.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { ARGB32, RGBA32, RGB24 }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Texture : Object
+    {
+        public int width, height;
+        public FilterMode filterMode;
+        public TextureWrapMode wrapMode;
+    }
+
+    public class Texture2D : Texture
+    {
+        Color[] _pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height, format, mipChain, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear)
+        {
+            this.width = width;
+            this.height = height;
+            _pixels = new Color[width * height];
+        }
+        Texture2D() : this(1, 1) { }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = color;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            return _pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+        }
+
+        public void Apply() { }
+
+        /// <summary>Not a PNG: the raw pixels, four bytes each, since nothing is drawn here.</summary>
+        public byte[] EncodeToPNG()
+        {
+            return _pixels.SelectMany(c => new[] { (byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255), (byte)(c.a * 255) }).ToArray();
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect = new Rect(0, 0, 100, 100);
+        public Texture2D texture;
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        public Shader shader;
+        public Texture mainTexture;
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            mainTexture = source.mainTexture;
+            foreach (KeyValuePair<string, object> pair in source._values) _values[pair.Key] = pair.Value;
+        }
+
+        Material() { }
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
+        public void SetColor(string name, Color value) { _values[name] = value; }
+        public Color GetColor(string name) { object v; return _values.TryGetValue(name, out v) ? (Color)v : Color.white; }
+        public void SetFloat(string name, float value) { _values[name] = value; }
+        public float GetFloat(string name) { object v; return _values.TryGetValue(name, out v) ? (float)v : 0f; }
+        public void SetTexture(string name, Texture value) { _values[name] = value; }
+        public Texture GetTexture(string name) { object v; return _values.TryGetValue(name, out v) ? (Texture)v : null; }
+        public void SetTextureScale(string name, Vector2 value) { _values[name + "_ST"] = value; }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public Vector2[] uv = new Vector2[0];
+        public int[] triangles = new int[0];
+        public Vector3[] normals = new Vector3[0];
+        public Color[] colors = new Color[0];
+        public Bounds bounds;
+
+        public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
+        public void RecalculateBounds()
+        {
+            if (vertices.Length == 0) return;
+            Vector3 min = vertices[0], max = vertices[0];
+            foreach (Vector3 v in vertices)
+            {
+                min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
+                max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
+            }
+            bounds = new Bounds((min + max) * 0.5f, max - min);
+        }
+        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
+    }
+
+    public class AudioClip : Object { }
+
+    public class Renderer : Component
+    {
+        [SerializeField] private Material _material;
+        public bool enabled = true;
+        public Material material
+        {
+            get { return _material ?? (_material = new Material((Shader)null) { name = "Default-Material" }); }
+            set { _material = value; }
+        }
+        public Material sharedMaterial { get { return material; } set { _material = value; } }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+    public class TrailRenderer : Renderer { }
+    public class LineRenderer : Renderer { }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh;
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+        public override Bounds bounds { get { return new Bounds(transform.position + center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying = true;
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool isPlaying;
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip) { }
+    }
+
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1f;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string _name;
+        public bool IsName(string name) { return _name == name; }
+    }
+
+    /// <summary>
+    /// Records parameters and triggers, and walks a small state graph given by `_graph` in the
+    /// prefab: the first word names the first state; "Trigger:State" moves to State when the
+    /// trigger is set; "State>Next" moves on after a frame in State; "State!Method:arg" calls
+    /// Method(arg) on the object's scripts on entering State, as an animation event does.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        [SerializeField] private string _graph = "Idle";
+        string _state;
+        int _framesInState;
+        readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        readonly HashSet<string> _triggers = new HashSet<string>();
+
+        /// <summary>Every trigger set, in order, for a reader to check.</summary>
+        public readonly List<string> TriggerLog = new List<string>();
+        public float speed = 1f;
+
+        string State { get { return _state ?? (_state = Rules().FirstOrDefault() ?? "Idle"); } }
+
+        IEnumerable<string> Rules() { return _graph.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries); }
+
+        public void SetTrigger(string name) { _triggers.Add(name); TriggerLog.Add(name); }
+        public void ResetTrigger(string name) { _triggers.Remove(name); }
+        public void SetBool(string name, bool value) { _parameters[name] = value; }
+        public bool GetBool(string name) { object v; return _triggers.Contains(name) || (_parameters.TryGetValue(name, out v) && v is bool && (bool)v); }
+        public void SetInteger(string name, int value) { _parameters[name] = value; }
+        public int GetInteger(string name) { object v; return _parameters.TryGetValue(name, out v) ? (int)v : 0; }
+        public void SetFloat(string name, float value) { _parameters[name] = value; }
+        public float GetFloat(string name) { object v; return _parameters.TryGetValue(name, out v) ? (float)v : 0f; }
+        public void Play(string stateName) { Enter(stateName); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { _name = State };
+        }
+
+        internal override void EngineUpdate()
+        {
+            string current = State;
+            _framesInState++;
+            foreach (string rule in Rules())
+            {
+                int colon = rule.IndexOf(':'), arrow = rule.IndexOf('>');
+                if (rule.Contains("!")) continue;
+                if (colon > 0 && _triggers.Contains(rule.Substring(0, colon)))
+                {
+                    _triggers.Remove(rule.Substring(0, colon));
+                    Enter(rule.Substring(colon + 1));
+                    return;
+                }
+                if (arrow > 0 && rule.Substring(0, arrow) == current && _framesInState > 1)
+                {
+                    Enter(rule.Substring(arrow + 1));
+                    return;
+                }
+            }
+        }
+
+        void Enter(string state)
+        {
+            _state = state;
+            _framesInState = 0;
+            foreach (string rule in Rules().Where(r => r.StartsWith(state + "!")))
+            {
+                string call = rule.Substring(state.Length + 1);
+                int colon = call.IndexOf(':');
+                if (colon < 0) gameObject.SendMessage(call);
+                else gameObject.SendMessage(call.Substring(0, colon), call.Substring(colon + 1));
+            }
+        }
+    }
+
+    public enum CameraClearFlags { Skybox, SolidColor, Depth, Nothing }
+
+    /// <summary>
+    /// A plain top-down camera over the ground plane: the screen's centre lies under the camera,
+    /// and a pixel is `pixelSize` world units.
+    /// </summary>
+    public class Camera : Behaviour
+    {
+        public float pixelSize = 0.02f;
+        public float fieldOfView = 60f;
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in PlayerLoop.SceneObjects())
+                {
+                    Camera c = go.GetComponent<Camera>();
+                    if (c != null && go.activeInHierarchy && (go.tag == "MainCamera" || c.enabled)) return c;
+                }
+                return null;
+            }
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            Vector3 p = transform.position;
+            Vector3 origin = new Vector3(p.x + (position.x - Screen.width / 2f) * pixelSize, p.y,
+                                         p.z + (position.y - Screen.height / 2f) * pixelSize);
+            return new Ray(origin, Vector3.down);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 p = transform.position;
+            return new Vector3((position.x - p.x) / pixelSize + Screen.width / 2f,
+                               (position.z - p.z) / pixelSize + Screen.height / 2f, p.y - position.y);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Ray ray = ScreenPointToRay(position);
+            return ray.GetPoint(position.z);
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width = 1280;
+        public static int height = 720;
+    }
+}
