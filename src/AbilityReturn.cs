@@ -4,5 +4,11 @@
 public enum AbilityReturn {
     Failed,
     Success,
-    CanDeselect
+    CanDeselect,
+    DidIt,
+    Ok,
+    Nothing,
+    CanSelect,
+    Null,
+    Performed
 }

@@ -4,5 +4,6 @@
 public enum ActionState {
 	InProgress,
 	Finished,
-	Failed
+	Failed,
+	Running
 }

@@ -59,7 +59,7 @@ public class HexagonController : MonoBehaviour {
 		return new Vector3(transform.position.x, GetAltitude(), transform.position.z);
 	}
 
-	public virtual int MoveCost(UnitStats unit) {
+	public virtual int MoveCost(UnitStats unit = null) {
 		return _map.HexMoveCost();
 	}
 

@@ -89,7 +89,7 @@ public class MeeleAttackAbility : AttackAbility {
 			// Each counter costs the defender one action point and part of its moves.
 			target.ExhaustByDefense();
 			IAction action = ability.CreateAttackAction(target, attacker, null);
-			ui.SetAction(action, (GameUIController.ActionState state) => Attack(ui, attacker, target, numTimes));
+			ui.SetAction(action, (ActionState state) => Attack(ui, attacker, target, numTimes));
 		}
 		else {
 			Attack(ui, attacker, target, numTimes);
@@ -124,7 +124,7 @@ public class MeeleAttackAbility : AttackAbility {
 		}
 		else {
 			IAction action = CreateAttackAction(attacker, target, origPath);
-			ui.SetAction(action, (GameUIController.ActionState state) => {
+			ui.SetAction(action, (ActionState state) => {
 				// The strike count is decreased on every path, so the recursion ends.
 				if (canBeCountered) {
 					AfterAttack(ui, attacker, target, numTimes - 1);
@@ -163,7 +163,7 @@ public class MeeleAttackAbility : AttackAbility {
 			if (target && unit.SelectedPath.GetLength() > 0) {
 				Path origPath = new Path(unit.SelectedPath);
 				unit.SelectedPath.RemoveLast();
-				handler = (GameUIController.ActionState state) => {
+				handler = (ActionState state) => {
 					// Checked again after the move because the move may have been cut short or the
 					// target may have changed.
 					if (CanAttack(unit, target, targetHex)) {

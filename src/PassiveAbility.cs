@@ -48,7 +48,9 @@ public class PassiveAbility : Ability, IPassiveSource
 		None = 0,
 		Spell,
 		Artifact,
-		Base // Base for unitsconfig
+		Base, // Base for unitsconfig
+		Mod = None,
+		Default = None
 	};
 	/// <summary>
 	/// Set by Create, never null there; IsBattlePassive relies on it.

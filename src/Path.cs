@@ -50,7 +50,9 @@ public class Path {
     public enum PathType {
         MOVE,
         MEELE,
-        RANGED
+        RANGED,
+        ATTACK,
+        NONE
     }
 
     public int GetMoveCost() {

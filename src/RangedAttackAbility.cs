@@ -78,7 +78,7 @@ public class RangedAttackAbility : AttackAbility {
 
 		attacker.ExhaustByAttack();
 		IAction action = CreateAttackAction(attacker, tg, path);
-		ui.SetAction(action, (GameUIController.ActionState state) => Attack(ui, attacker, tg, path, numTimes - 1));
+		ui.SetAction(action, (ActionState state) => Attack(ui, attacker, tg, path, numTimes - 1));
 	}
 
 	public override AbilityReturn DoAction(GameObject selection, GameUIController ui) {

@@ -23,7 +23,7 @@ public class ShipyardWindow : ModalWindow
       newWindow._visitor  = visitor;
       newWindow._shipyard = shipyard;
 
-      PanelItemResource.Create(newWindow._resources, "gold", newWindow._gold);
+      PanelItemResource.Create(newWindow._resources, "gold", newWindow._gold, null);
 
       return newWindow;
    }

@@ -8,7 +8,7 @@ public class VictoryWindow : CallbackWindow {
     public static VictoryWindow Create(PlayerController player, Callback callback = null)
     {
         VictoryWindow modal = UnityHelper.CreatePrefab("gui/modals/victoryWindowPrefab", null).GetComponent<VictoryWindow>();
-        if (GameConfiguration._gameType == GameConfiguration.Type.Standard) {
+        if (GameConfiguration._gameType == GameType.Singleplayer) {
             modal._mainText.text = "Congratulation " + player.GetName() + ",\n you won the game.";
         } else {
             modal._mainText.text = "Congratulation,\n" + player.GetName() + " won the game.";

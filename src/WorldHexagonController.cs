@@ -253,12 +253,12 @@ public class WorldHexagonController : HexagonController
 
     public bool IsVisible(PlayerController player)
     {
-        return UnityHelper.HasFlag(this._visibility, (byte)player.GetIndex());
+        return UnityHelper.HasFlag(this._visibility, (byte)(1 << player.GetIndex()));
     }
 
     public void SetVisibility(PlayerController player, bool visible, bool update, bool recursive)
     {
-        byte bit = (byte)player.GetIndex();
+        byte bit = (byte)(1 << player.GetIndex());
         if (visible)
         {
             UnityHelper.SetFlag(ref this._visibility, bit);
@@ -287,7 +287,7 @@ public class WorldHexagonController : HexagonController
         // Only human players change what is shown; for others only the domain is refreshed.
         if (player.IsHuman())
         {
-            if (UnityHelper.HasFlag(this._visibility, (byte)player.GetIndex()))
+            if (UnityHelper.HasFlag(this._visibility, (byte)(1 << player.GetIndex())))
             {
                 this.SetVisible(true);
             }

@@ -140,7 +140,7 @@ public class XmlHelper
 		return int.TryParse (node.InnerText, out returnValue) ? returnValue : defaultVal;
 	}
 
-	public static float GetFloat (XmlNode node, float defaultVal)
+	public static float GetFloat (XmlNode node, float defaultVal = 0f)
 	{
 		float returnValue;
 		return float.TryParse (node.InnerText, out returnValue) ? returnValue : defaultVal;
