@@ -120,3 +120,31 @@ namespace UnityEngine.Assertions
         public static void AreEqual<T>(T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message); }
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The pointer as the host sets it: a button held or not, and where. Down and Up are true on
+    /// the one frame the state changed, as in Unity.
+    /// </summary>
+    public static class Input
+    {
+        public static Vector3 mousePosition;
+        static bool _held, _heldLastFrame;
+
+        /// <summary>The host's pointer: moves it and presses or releases the button.</summary>
+        public static void SetPointer(Vector3 position, bool held)
+        {
+            mousePosition = position;
+            _held = held;
+        }
+
+        internal static void EndOfFrame() { _heldLastFrame = _held; }
+
+        public static bool GetMouseButton(int button) { return button == 0 && _held; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && _held && !_heldLastFrame; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && !_held && _heldLastFrame; }
+        public static int touchCount { get { return 0; } }
+        public static bool GetKeyDown(KeyCode key) { return false; }
+    }
+}

@@ -107,6 +107,7 @@ namespace UnityEngine
                 if (d.obj) d.obj.DestroyNow();
             }
 
+            Input.EndOfFrame();
             SceneManagement.SceneManager.EndOfFrame();
         }
 
