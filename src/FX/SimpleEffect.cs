@@ -1,0 +1,13 @@
+namespace FX
+{
+	/// <summary>
+	/// An effect that plays until whoever added it removes it.
+	/// </summary>
+	public class SimpleEffect : Effect
+	{
+		protected override void Start()
+		{
+			Play(true);
+		}
+	}
+}
