@@ -1,0 +1,20 @@
+/// <summary>
+/// The selected unit's path as the field shows it. Nothing is drawn; it keeps the path on show.
+/// </summary>
+public class PathController
+{
+    public MovingUnitController _unit;
+    public Path _path;
+
+    public void ShowPath(MovingUnitController unit, Path path)
+    {
+        _unit = unit;
+        _path = path;
+    }
+
+    public void HidePath()
+    {
+        _unit = null;
+        _path = null;
+    }
+}
