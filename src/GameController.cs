@@ -44,6 +44,7 @@ public class GameController : MonoBehaviour
 			LoadPlayer (node, map);
 		}
 
+		// The first round is not started through NewRound, which would pay income and end it.
 		_worldUI.Activate ();
 		if (XmlHelper.HasAttr (root, "round")) {
 			_worldUI.OnLoadGame ();
@@ -52,7 +53,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		_worldUI.OnNewGame ();
-		_worldUI.NewRound ();
+		_worldUI.SetRound (1);
 		foreach (Transform child in Players.transform) {
 			PlayerController player = child.GetComponent<PlayerController> ();
 			if (!player.IsIndependents () && !player.IsDefeated ()) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 using UnityEngine;
@@ -376,7 +377,6 @@ public class PlayerController : MonoBehaviour {
 	/// owned places by position. Armies and towns are written by the game.
 	/// </summary>
 	public void Serialize(XmlWriter writer) {
-		Vector3 cameraPos = GetLastCameraPos();
 		writer.WriteAttributeString("name", name);
 		writer.WriteAttributeString("faction", _faction.GetName());
 		writer.WriteAttributeString("color", _colorIndex.ToString());
@@ -384,8 +384,10 @@ public class PlayerController : MonoBehaviour {
 		writer.WriteAttributeString("gold", _gold.ToString());
 		writer.WriteAttributeString("mana", _mana.ToString());
 		writer.WriteAttributeString("spellPower", _spellPower.ToString());
-		writer.WriteAttributeString("cameraX", cameraPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		writer.WriteAttributeString("cameraZ", cameraPos.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		if (_lastCameraPos.HasValue) {
+			writer.WriteAttributeString("cameraX", _lastCameraPos.Value.x.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("cameraZ", _lastCameraPos.Value.z.ToString(CultureInfo.InvariantCulture));
+		}
 		foreach (MagicAbility spell in _spells) {
 			writer.WriteElementString("spell", spell.Name);
 		}
@@ -417,8 +419,8 @@ public class PlayerController : MonoBehaviour {
 		_mana = XmlHelper.GetAttrInt(node, "mana");
 		_spellPower = XmlHelper.GetAttrInt(node, "spellPower", _spellPower);
 		if (XmlHelper.HasAttr(node, "cameraX")) {
-			_lastCameraPos = new Vector3(float.Parse(XmlHelper.GetAttr(node, "cameraX"), System.Globalization.CultureInfo.InvariantCulture), 0f,
-			                             float.Parse(XmlHelper.GetAttr(node, "cameraZ"), System.Globalization.CultureInfo.InvariantCulture));
+			_lastCameraPos = new Vector3(float.Parse(XmlHelper.GetAttr(node, "cameraX"), CultureInfo.InvariantCulture), 0f,
+			                             float.Parse(XmlHelper.GetAttr(node, "cameraZ"), CultureInfo.InvariantCulture));
 		}
 
 		foreach (XmlNode child in node.ChildNodes) {
