@@ -3,18 +3,15 @@
 /// </summary>
 public class PathController
 {
-    public MovingUnitController _unit;
     public Path _path;
 
     public void ShowPath(MovingUnitController unit, Path path)
     {
-        _unit = unit;
         _path = path;
     }
 
     public void HidePath()
     {
-        _unit = null;
         _path = null;
     }
 }
