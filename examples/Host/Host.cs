@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -22,7 +23,7 @@ public static class Host
             _started = true;
         }
         SceneManager.LoadScene("mainMenu");
-        PlayerLoop.Step();
+        PlayerLoop.Step(2);
     }
 
     /// <summary>Runs one command line and returns what it prints.</summary>
@@ -40,11 +41,27 @@ public static class Host
                     PlayerLoop.Step(int.Parse(words[1]));
                     return "";
                 case "click":
-                    Click(Find(words[1]), words[2], words.Skip(3).ToArray());
+                    if (words.Length > 2) Click(Find(words[1]), words[2], words.Skip(3).ToArray());
+                    else Press(Find(words[1]));
                     break;
                 case "type":
                     Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : "";
                     break;
+                case "tap":
+                    Tap(Find(words[1]), 0);
+                    break;
+                case "hold":
+                    Tap(Find(words[1]), (int)(float.Parse(words[2], CultureInfo.InvariantCulture) / PlayerLoop.FrameTime));
+                    break;
+                case "drag":
+                    Drag(Find(words[1]), Find(words[2]));
+                    break;
+                case "slider":
+                    Find(words[1]).GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                    break;
+                case "hex":
+                    PointAt(int.Parse(words[1]), int.Parse(words[2]), words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 0f);
+                    return "";
                 default:
                     return "unknown command: " + words[0];
             }
@@ -78,12 +95,29 @@ public static class Host
         return words.ToArray();
     }
 
-    /// <summary>An active object by its path from a scene root.</summary>
+    /// <summary>An active object by its path from a scene root; "#n" in a path is the n-th child.</summary>
     public static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path.Contains("/") ? path : path);
-        if (go == null) throw new ArgumentException("nothing active at " + path);
-        return go;
+        string[] parts = path.Split('/');
+        Transform t = PlayerLoop.Roots().Where(r => r.activeInHierarchy && r.name == parts[0]).Select(r => r.transform).FirstOrDefault();
+        foreach (string part in parts.Skip(1))
+        {
+            if (t == null) break;
+            int index;
+            t = part.StartsWith("#") && int.TryParse(part.Substring(1), out index)
+                ? (index < t.childCount ? t.GetChild(index) : null)
+                : t.Cast<Transform>().FirstOrDefault(c => c.name == part && c.gameObject.activeInHierarchy);
+        }
+        if (t == null || !t.gameObject.activeInHierarchy) throw new ArgumentException("nothing active at " + path);
+        return t.gameObject;
+    }
+
+    /// <summary>While a blocking window is open, its input blocker catches clicks beside it.</summary>
+    static void CheckNotBlocked(GameObject go)
+    {
+        Modals modals = UnityEngine.Object.FindObjectOfType<Modals>();
+        if (modals != null && Modals.IsThereBlockingModal() && !go.transform.IsChildOf(modals.transform))
+            throw new InvalidOperationException("a window is open");
     }
 
     /// <summary>Calls the method a button's onClick would call, on the object's component that has it.</summary>
@@ -101,13 +135,69 @@ public static class Host
         throw new ArgumentException("no " + method + " on " + go.name);
     }
 
+    static void Send<T>(GameObject go, Action<T> message)
+    {
+        foreach (T handler in go.GetComponents<T>()) message(handler);
+    }
+
+    /// <summary>A pointer pressed on a UI element, held for some frames, and released on it.</summary>
+    public static void Tap(GameObject go, int heldFrames)
+    {
+        CheckNotBlocked(go);
+        PointerEventData data = new PointerEventData { position = go.transform.position, pressPosition = go.transform.position, pointerPress = go };
+        Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+        PlayerLoop.Step(heldFrames);
+        Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+        Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+    }
+
+    /// <summary>Drags a UI element onto another, as the event system tells them.</summary>
+    public static void Drag(GameObject from, GameObject to)
+    {
+        CheckNotBlocked(from);
+        PointerEventData data = new PointerEventData { position = from.transform.position, pressPosition = from.transform.position, pointerDrag = from };
+        Send<IPointerDownHandler>(from, h => h.OnPointerDown(data));
+        Send<IBeginDragHandler>(from, h => h.OnBeginDrag(data));
+        data.dragging = true;
+        data.position = to.transform.position;
+        Send<IDragHandler>(from, h => h.OnDrag(data));
+        Send<IDropHandler>(to, h => h.OnDrop(data));
+        Send<IEndDragHandler>(from, h => h.OnEndDrag(data));
+        data.dragging = false;
+        Send<IPointerUpHandler>(from, h => h.OnPointerUp(data));
+    }
+
+    /// <summary>A pointer click (or a press held for some seconds) on the world at a hex, through the camera.</summary>
+    public static void PointAt(int x, int y, float seconds)
+    {
+        MapController map = PlayerLoop.SceneObjects().Select(o => o.GetComponent<MapController>()).FirstOrDefault(m => m != null && m.isActiveAndEnabled);
+        if (map == null) throw new InvalidOperationException("no map in the scene");
+        GameObject hex = map.GetHexagonObject(x, y);
+        if (hex == null) throw new ArgumentException("no hex at " + x + " " + y);
+        Vector3 screen = Camera.main.WorldToScreenPoint(hex.transform.position);
+        Input.SetPointer(screen, true);
+        PlayerLoop.Step(1 + (int)(seconds / PlayerLoop.FrameTime));
+        Input.SetPointer(screen, false);
+        PlayerLoop.Step();
+    }
+
+    /// <summary>A player's click on a button: refused while it is disabled.</summary>
+    public static void Press(GameObject go)
+    {
+        Button button = go.GetComponent<Button>();
+        if (button == null) throw new ArgumentException(go.name + " is not a button");
+        if (!button.interactable) throw new InvalidOperationException(go.name + " is disabled");
+        CheckNotBlocked(go);
+        button.OnPointerClick(new PointerEventData { pointerPress = go });
+    }
+
     static object Convert(string value, Type type)
     {
         if (type.IsEnum) return Enum.Parse(type, value);
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The texts of the active objects, and the state of their buttons, one a line.</summary>
+    /// <summary>The texts of the active objects and their buttons, one a line.</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -119,12 +209,19 @@ public static class Host
     static void Print(Transform t, string path, StringBuilder sb)
     {
         if (!t.gameObject.activeInHierarchy) return;
+        Button button = t.GetComponent<Button>();
+        if (button != null)
+        {
+            string label = string.Join(" ", t.GetComponentsInChildren<Text>().Where(x => x.enabled && x.text.Length > 0).Select(x => x.text));
+            sb.Append(path).Append(button.interactable ? " [button] " : " [button, disabled] ").Append(label).Append('\n');
+            return;
+        }
         Text text = t.GetComponent<Text>();
         if (text != null && text.isActiveAndEnabled && text.text.Length > 0)
-            sb.Append(path).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
-        Selectable control = t.GetComponent<Selectable>();
-        if (control != null && !control.interactable)
-            sb.Append(path).Append(" [disabled]\n");
+            sb.Append(path).Append(": ").Append(text.text.Replace("\n", " / ")).Append(text.color == Color.gray ? " (greyed)\n" : "\n");
+        Image image = t.GetComponent<Image>();
+        if (image != null && image.color == Color.gray)
+            sb.Append(path).Append(" (greyed)\n");
         foreach (Transform child in t)
             Print(child, path + "/" + child.name, sb);
     }

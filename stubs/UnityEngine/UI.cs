@@ -76,10 +76,28 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
+        /// <summary>
+        /// The persistent listener a scene or prefab gives: a method called on the first script of
+        /// this object or its parents that has it.
+        /// </summary>
+        [SerializeField] private string _onClickMethod;
+
         /// <summary>A click reaches the listeners only while the button is interactable and active.</summary>
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (!interactable || !isActiveAndEnabled) return;
+            onClick.Invoke();
+            if (string.IsNullOrEmpty(_onClickMethod)) return;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
+                {
+                    System.Reflection.MethodInfo m = script.GetType().GetMethod(_onClickMethod, System.Type.EmptyTypes);
+                    if (m == null) continue;
+                    m.Invoke(script, null);
+                    return;
+                }
+            }
         }
     }
 
