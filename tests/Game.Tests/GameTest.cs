@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Starts the program as the host does, in a fresh data folder, and drives it with the host's
+/// commands.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest(string profile = "Alice")
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+        GameConfiguration.playerProfile = profile;
+        UnityEngine.Random.InitState(1);
+        PlayerLoop.Errors.Clear();
+        Host.Start();
+    }
+
+    /// <summary>Runs a command and fails on an error it prints.</summary>
+    protected string Run(string command)
+    {
+        string output = Host.Run(command);
+        Assert.False(output.StartsWith("error"), command + ": " + output);
+        return output;
+    }
+
+    protected string Screen()
+    {
+        return Host.Run("screen");
+    }
+
+    protected static T Find<T>(string path)
+    {
+        return Host.Find(path).GetComponent<T>();
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(PlayerLoop.Errors);
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
