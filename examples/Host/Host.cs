@@ -124,6 +124,67 @@ public static class Host
         return true;
     }
 
+    /// <summary>Calls the method a button's onClick would call, on the object's component that has it.</summary>
+    public static void Click(GameObject go, string method, params string[] args)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            if (m == null) continue;
+            object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+            m.Invoke(c, values);
+            return;
+        }
+        throw new ArgumentException("no " + method + " on " + go.name);
+    }
+
+    static void Send<T>(GameObject go, Action<T> message)
+    {
+        foreach (T handler in go.GetComponents<T>()) message(handler);
+    }
+
+    /// <summary>A pointer pressed on a UI element, held for some frames, and released on it.</summary>
+    public static void Tap(GameObject go, int heldFrames)
+    {
+        if (Blocked(go)) return;
+        PointerEventData data = new PointerEventData { position = go.transform.position, pressPosition = go.transform.position, pointerPress = go };
+        Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+        PlayerLoop.Step(heldFrames);
+        Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+        Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+    }
+
+    /// <summary>Drags a UI element onto another, as the event system tells them.</summary>
+    public static void Drag(GameObject from, GameObject to)
+    {
+        if (Blocked(from)) return;
+        PointerEventData data = new PointerEventData { position = from.transform.position, pressPosition = from.transform.position, pointerDrag = from };
+        Send<IPointerDownHandler>(from, h => h.OnPointerDown(data));
+        Send<IBeginDragHandler>(from, h => h.OnBeginDrag(data));
+        data.dragging = true;
+        data.position = to.transform.position;
+        Send<IDragHandler>(from, h => h.OnDrag(data));
+        Send<IDropHandler>(to, h => h.OnDrop(data));
+        Send<IEndDragHandler>(from, h => h.OnEndDrag(data));
+        data.dragging = false;
+        Send<IPointerUpHandler>(from, h => h.OnPointerUp(data));
+    }
+
+    /// <summary>A pointer click (or a press held for some seconds) on the world at a hex, through the camera.</summary>
+    public static void PointAt(int x, int y, float seconds)
+    {
+        MapController map = PlayerLoop.SceneObjects().Select(o => o.GetComponent<MapController>()).FirstOrDefault(m => m != null && m.isActiveAndEnabled);
+        if (map == null) throw new InvalidOperationException("no map in the scene");
+        GameObject hex = map.GetHexagonObject(x, y);
+        if (hex == null) throw new ArgumentException("no hex at " + x + " " + y);
+        Vector3 screen = Camera.main.WorldToScreenPoint(hex.transform.position);
+        Input.SetPointer(screen, true);
+        PlayerLoop.Step(1 + (int)(seconds / PlayerLoop.FrameTime));
+        Input.SetPointer(screen, false);
+        PlayerLoop.Step();
+    }
+
     /// <summary>A player's click on a button: refused while it is disabled.</summary>
     public static void Press(GameObject go)
     {
