@@ -210,23 +210,34 @@ public static class Host
         return sb.ToString().TrimEnd('\n');
     }
 
-    static void Print(Transform t, string path, StringBuilder sb)
+    static void Print(Transform t, string path, StringBuilder sb, bool inButton = false)
     {
         if (!t.gameObject.activeInHierarchy) return;
         Button button = t.GetComponent<Button>();
         if (button != null)
         {
-            string label = string.Join(" ", t.GetComponentsInChildren<Text>().Where(x => x.enabled && x.text.Length > 0).Select(x => x.text));
+            string label = string.Join(" ", Labels(t));
             sb.Append(path).Append(button.interactable ? " [button] " : " [button, disabled] ").Append(label).Append('\n');
-            return;
         }
         Text text = t.GetComponent<Text>();
-        if (text != null && text.isActiveAndEnabled && text.text.Length > 0)
+        if (text != null && !inButton && text.isActiveAndEnabled && text.text.Length > 0)
             sb.Append(path).Append(": ").Append(text.text.Replace("\n", " / ")).Append(text.color == Color.gray ? " (greyed)\n" : "\n");
         Image image = t.GetComponent<Image>();
         if (image != null && image.color == Color.gray)
             sb.Append(path).Append(" (greyed)\n");
         foreach (Transform child in t)
-            Print(child, path + "/" + child.name, sb);
+            Print(child, path + "/" + child.name, sb, inButton || button != null);
+    }
+
+    /// <summary>The texts a button shows, less those of the buttons inside it.</summary>
+    static System.Collections.Generic.IEnumerable<string> Labels(Transform t)
+    {
+        foreach (Transform child in t)
+        {
+            if (!child.gameObject.activeInHierarchy || child.GetComponent<Button>() != null) continue;
+            Text text = child.GetComponent<Text>();
+            if (text != null && text.enabled && text.text.Length > 0) yield return text.text;
+            foreach (string label in Labels(child)) yield return label;
+        }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly string DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
     protected GameTest(string profile = "Alice")
     {
