@@ -213,6 +213,9 @@ public static class Host
     static void Print(Transform t, string path, StringBuilder sb, bool inButton = false)
     {
         if (!t.gameObject.activeInHierarchy) return;
+        // A panel whose animator rests in its "Hidden" state is off the screen.
+        Animator animator = t.GetComponent<Animator>();
+        if (animator != null && animator.GetCurrentAnimatorStateInfo(0).IsName("Hidden")) return;
         Button button = t.GetComponent<Button>();
         if (button != null)
         {

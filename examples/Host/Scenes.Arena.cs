@@ -1,9 +1,167 @@
 // The arena scene: the world map, its players and interface, and the battle's parts.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
 {
     static void Arena()
     {
+        GameObject game = Spawn(@"
+arena: GameController
+  Players:
+  worldMap: WorldMapController _worldMapHexagon=@worldMap/worldHexagonPrefab _grassShore=@worldMap/meshes/grassShore
+    grid:
+    paths:
+    resources:
+    places:
+    armySelectionCursor: active=false
+  battleMap: BattleMapController _battleMapHexagon=@battleMap/battleHexagonPrefab active=false
+    grid:
+  camera: CameraController Camera localPosition=(0,10,0)
+  dayTime: DayTimeController Animator _graph=""Day Night:Night Day:Day""
+", root =>
+        {
+            Link(root, "camera", "_mainCamera", "camera");
+            WorldMapController map = root.transform.Find("worldMap").GetComponent<WorldMapController>();
+            map._shores = new List<Mesh> { Resources.Load<Mesh>("worldMap/meshes/shore1"), Resources.Load<Mesh>("worldMap/meshes/shore2") };
+            map._domains = new List<Mesh> { Resources.Load<Mesh>("worldMap/meshes/domain") };
+        });
+        GameObject canvas = Spawn(@"
+Canvas: Canvas CanvasScaler
+  worldUI: WorldUIController
+    gameMenu: GameMenuController active=false
+      saveTable: GameMenu.SaveGameTable
+        items:
+      loadTable: GameMenu.LoadGameTable active=false
+        items:
+      quit: Button _onClickMethod=OnQuit
+        Text: Text text=退出
+    armyPanel: ArmyPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      adapter: ArmyAdapter
+        slot0: Image DragAndDrop.Slot
+        slot1: Image DragAndDrop.Slot
+        slot2: Image DragAndDrop.Slot
+        slot3: Image DragAndDrop.Slot
+        slot4: Image DragAndDrop.Slot
+        slot5: Image DragAndDrop.Slot
+      armyStats: ArmyStatsController
+      splitBar: SplitBarController
+        position0:
+        position1:
+        position2:
+        position3:
+        position4:
+        position5:
+        bar: ArmyPanel.SplitBar Animator _graph=""Hidden Show:Shown Hide:Hidden""
+          back:
+            fill: Image
+          slider: Slider
+      blocker: Button active=false
+    kingdomPanel: KingdomPanelController Animator _graph=""Shown Show:Shown Hide:Hidden""
+      armies:
+    townPanel: TownPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      name: Text
+      units:
+      upgrade: TownPanel.UpgradeButton
+        button: Button _onClickMethod=OnUpgrade
+          text: Text
+        price: Text
+        days: Text
+      migrate: TownPanel.ConstructionButton
+        button: Button _onClickMethod=OnMigrate
+          text: Text text=迁移
+        price: Text
+        days: Text
+      cancelButton: Button _onClickMethod=OnCancel
+        Text: Text text=取消
+    resourcesPanel: WorldResourcesPanel Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      gold: Text
+      mana: Text
+      manaMax: Text
+      spellPower: Text
+      goldMessages:
+      manaMessages:
+      goldButton: Button _onClickMethod=OnShowGoldIncome
+      manaButton: Button _onClickMethod=OnShowManaIncome
+      goldIncomeObject: Animator _graph=""Hidden Show:Shown Hide:Hidden""
+        towns:
+          value: Text
+        mines:
+          value: Text
+        armies:
+          value: Text
+        sum: Text
+      manaIncomeObject: Animator _graph=""Hidden Show:Shown Hide:Hidden""
+        towns:
+          value: Text
+        mines:
+          value: Text
+    datePanel: DatePanelController
+      text: Text
+    turnPanel: TurnPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      text: Text
+    directions: DirectionsController
+      cursor: DirectionCursor
+        arrow: Image
+    endTurn: Button _onClickMethod=OnEndTurn
+      Text: Text text=结束回合
+  battleUI: BattleUIController active=false
+    unitPanel: UnitPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      image: Image
+      count: Text
+      bars:
+        lives:
+          bar: Image
+          value: Text
+          max: Text
+        movement:
+          bar: Image
+          value: Text
+          max: Text
+      abilities:
+      enchantments:
+      cancel: Button
+      actions:
+        0:
+          icon: Image
+        1:
+          icon: Image
+    resourcesPanel: BattleResourcesPanel Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      mana: Text
+      manaMax: Text
+    spellBook: SpellBookController Animator _graph=""Hidden Show:Shown Hide:Hidden""
+      book:
+        items:
+        prevPage: Button
+        nextPage: Button
+    attackPreview: Text BattleUIController.AttackPreview active=false
+  Modals: Modals
+    inputBlocker: Image
+", root =>
+        {
+            Link(root, "worldUI/gameMenu/saveTable", "_menu", "worldUI/gameMenu");
+            Link(root, "worldUI/gameMenu/loadTable", "_menu", "worldUI/gameMenu");
+            Link(root, "worldUI/armyPanel/armyStats", "_armyPanel", "worldUI/armyPanel");
+            Link(root, "worldUI/armyPanel/armyStats", "_blocker", "worldUI/armyPanel/blocker");
+            Link(root, "worldUI/armyPanel/splitBar", "_armyPanel", "worldUI/armyPanel");
+            Link(root, "worldUI/armyPanel/splitBar", "_blocker", "worldUI/armyPanel/blocker");
+            Transform g = game.transform;
+            Set(root, "worldUI", g, "worldMap", "camera");
+            Set(root, "battleUI", g, "battleMap", "camera");
+            root.transform.Find("worldUI").GetComponent<WorldUIController>()._armySelectionCursor = g.Find("worldMap/armySelectionCursor").gameObject;
+        });
+        GameController controller = game.GetComponent<GameController>();
+        controller._worldUI = canvas.transform.Find("worldUI").GetComponent<WorldUIController>();
+        controller._battleUI = canvas.transform.Find("battleUI").GetComponent<BattleUIController>();
+        controller._worldUI._game = controller;
+        controller._battleUI._game = controller;
+    }
+
+    /// <summary>A screen's field and camera, in the game's tree.</summary>
+    static void Set(GameObject root, string ui, Transform game, string playground, string camera)
+    {
+        GameUIController controller = root.transform.Find(ui).GetComponent<GameUIController>();
+        controller._playground = game.Find(playground).GetComponent<MapController>();
+        controller._camera = game.Find(camera).GetComponent<CameraController>();
     }
 }
