@@ -1,6 +1,7 @@
 // The arena scene: the world map, its players and interface, and the battle's parts.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -34,8 +35,16 @@ Canvas: Canvas CanvasScaler
         items:
       loadTable: GameMenu.LoadGameTable active=false
         items:
+      save: Button _onClickMethod=OnShowSave
+        Text: Text text=保存游戏
+      load: Button _onClickMethod=OnShowLoad
+        Text: Text text=读取游戏
       quit: Button _onClickMethod=OnQuit
         Text: Text text=退出
+      back: Button _onClickMethod=Hide
+        Text: Text text=返回
+    menuButton: Button
+      Text: Text text=菜单
     armyPanel: ArmyPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
       adapter: ArmyAdapter
         slot0: Image DragAndDrop.Slot
@@ -106,8 +115,12 @@ Canvas: Canvas CanvasScaler
     endTurn: Button _onClickMethod=OnEndTurn
       Text: Text text=结束回合
   battleUI: BattleUIController active=false
+    endTurn: Button _onClickMethod=OnEndTurn
+      Text: Text text=结束回合
+    spellsButton: Button
+      Text: Text text=法术
     unitPanel: UnitPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
-      image: Image
+      image: Image Button _onClickMethod=OnShowExtendedInfo
       count: Text
       bars:
         lives:
@@ -120,7 +133,7 @@ Canvas: Canvas CanvasScaler
           max: Text
       abilities:
       enchantments:
-      cancel: Button
+      cancel: Button _onClickMethod=OnCancelUnit
       actions:
         0:
           icon: Image
@@ -155,6 +168,12 @@ Canvas: Canvas CanvasScaler
         controller._battleUI = canvas.transform.Find("battleUI").GetComponent<BattleUIController>();
         controller._worldUI._game = controller;
         controller._battleUI._game = controller;
+        // The persistent listeners that call across the tree.
+        Transform ui = canvas.transform;
+        ui.Find("worldUI/menuButton").GetComponent<Button>().onClick.AddListener(ui.Find("worldUI/gameMenu").GetComponent<GameMenuController>().Show);
+        ui.Find("battleUI/spellsButton").GetComponent<Button>().onClick.AddListener(ui.Find("battleUI/spellBook").GetComponent<SpellBookController>().Show);
+        SplitBarController split = ui.Find("worldUI/armyPanel/splitBar").GetComponent<SplitBarController>();
+        split.GetComponentInChildren<Slider>(true).onValueChanged.AddListener(value => split.OnValueChange());
     }
 
     /// <summary>A screen's field and camera, in the game's tree.</summary>
