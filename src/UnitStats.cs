@@ -278,12 +278,15 @@ public class UnitStats : IPassiveSource {
 		return GetTotalLives() * (Mathf.Max(MeeleAttack(), RangedAttack()) + Defense());
 	}
 
+	/// <summary>
+	/// For the stack as the last battle found it, since a beaten stack is empty when it pays.
+	/// </summary>
 	public virtual int ExperienceFor() {
-		return 5 * _level * _count;
+		return 5 * _level * _lastBattleCount;
 	}
 
 	public virtual int GoldFor() {
-		return 10 * _level * _count;
+		return 10 * _level * _lastBattleCount;
 	}
 
 	// Moves and mana ---------------------------
