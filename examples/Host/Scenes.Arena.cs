@@ -18,6 +18,7 @@ arena: GameController
     armySelectionCursor: active=false
   battleMap: BattleMapController _battleMapHexagon=@battleMap/battleHexagonPrefab active=false
     grid:
+    rangeHighlightController: MeshFilter
   camera: CameraController Camera localPosition=(0,10,0)
   dayTime: DayTimeController Animator _graph=""Day Night:Night Day:Day""
 ", root =>
@@ -72,12 +73,12 @@ Canvas: Canvas CanvasScaler
       name: Text
       units:
       upgrade: TownPanel.UpgradeButton
-        button: Button _onClickMethod=OnUpgrade
+        button: Button Image _onClickMethod=OnUpgrade
           text: Text
         price: Text
         days: Text
       migrate: TownPanel.ConstructionButton
-        button: Button _onClickMethod=OnMigrate
+        button: Button Image _onClickMethod=OnMigrate
           text: Text text=迁移
         price: Text
         days: Text
