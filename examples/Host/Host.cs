@@ -178,10 +178,10 @@ public static class Host
         if (map == null) throw new InvalidOperationException("no map in the scene");
         GameObject hex = map.GetHexagonObject(x, y);
         if (hex == null) throw new ArgumentException("no hex at " + x + " " + y);
-        Vector3 screen = Camera.main.WorldToScreenPoint(hex.transform.position);
-        Input.SetPointer(screen, true);
+        Input.SetPointer(Camera.main.WorldToScreenPoint(hex.transform.position), true);
         PlayerLoop.Step(1 + (int)(seconds / PlayerLoop.FrameTime));
-        Input.SetPointer(screen, false);
+        // Released over the hex still, though the camera may have glided meanwhile.
+        Input.SetPointer(Camera.main.WorldToScreenPoint(hex.transform.position), false);
         PlayerLoop.Step();
     }
 

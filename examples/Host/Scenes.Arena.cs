@@ -67,7 +67,7 @@ Canvas: Canvas CanvasScaler
             fill: Image
           slider: Slider
       blocker: Button active=false
-    kingdomPanel: KingdomPanelController Animator _graph=""Shown Show:Shown Hide:Hidden""
+    kingdomPanel: KingdomPanelController Animator _graph=""Shown Show:Shown Hide:Hidden"" active=false
       armies:
     townPanel: TownPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
       name: Text
@@ -92,7 +92,9 @@ Canvas: Canvas CanvasScaler
       goldMessages:
       manaMessages:
       goldButton: Button _onClickMethod=OnShowGoldIncome
+        Text: Text text=金币收入
       manaButton: Button _onClickMethod=OnShowManaIncome
+        Text: Text text=法力收入
       goldIncomeObject: Animator _graph=""Hidden Show:Shown Hide:Hidden""
         towns:
           value: Text
@@ -146,8 +148,8 @@ Canvas: Canvas CanvasScaler
     spellBook: SpellBookController Animator _graph=""Hidden Show:Shown Hide:Hidden""
       book:
         items:
-        prevPage: Button
-        nextPage: Button
+        prevPage: Button _onClickMethod=ShowPrevPage
+        nextPage: Button _onClickMethod=ShowNextPage
     attackPreview: Text BattleUIController.AttackPreview active=false
   Modals: Modals
     inputBlocker: Image

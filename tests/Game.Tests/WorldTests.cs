@@ -44,9 +44,11 @@ public class WorldTests : GameTest
         Assert.All(Players(), p => Assert.Equal((1, 1), (p.GetArmies().Count, p.GetTowns().Count)));
         Assert.Contains(NewTurn + "mainText: Alice的回合. 天数 1.", Screen());
         Assert.DoesNotContain("resourcesPanel", Screen());
+        Assert.DoesNotContain("kingdomPanel", Screen());
 
         Run("click " + NewTurn + "continueButton");
         string screen = Screen();
+        Assert.Contains("kingdomPanel/armies/armyPrefab [button]", screen);
         Assert.Contains("resourcesPanel/gold: 500\n", screen);
         Assert.Contains("resourcesPanel/spellPower: I.", screen);
         Assert.Contains("Canvas/title: 你学习了", screen);
