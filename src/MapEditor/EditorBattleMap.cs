@@ -79,9 +79,10 @@ namespace MapEditor {
                 for(int y = 0; y < _height; y += 1) {
                     Transform envs = _grid[x, y].GetEnvironment();
                     // Reparents each scenery object to the hex nearest its position when that
-                    // differs from its recorded field. AddEnvironment may detach children during
-                    // this iteration.
-                    foreach(Transform t in envs) {
+                    // differs from its recorded field. Walks the children from the last, since
+                    // AddEnvironment detaches them.
+                    for(int i = envs.childCount - 1; i >= 0; i -= 1) {
+                        Transform t = envs.GetChild(i);
                         EnvironmentController e = t.GetComponent<EnvironmentController>();
                         Vector3 envPos = e.transform.position;
                         GameObject hexPos = GetHexagonObject(envPos);
