@@ -9,13 +9,14 @@ public static class UnityHelper
 {
 	/// <summary>
 	/// Instantiates the prefab at a Resources path under parent; the copy is named name, or after
-	/// the prefab.
+	/// the prefab. A missing prefab gives null.
 	/// </summary>
 	public static GameObject CreatePrefab(string path, Transform parent = null, string name = null)
 	{
 		GameObject prefab = Resources.Load(path) as GameObject;
 		if (prefab == null) {
-			throw new FileNotFoundException("No prefab at Resources/" + path);
+			Debug.LogError("No prefab at Resources/" + path);
+			return null;
 		}
 		return CreatePrefab(prefab, parent, name);
 	}
