@@ -15,7 +15,7 @@ public class ArmyStatsController : MonoBehaviour, IArmyAdapterListener
 	{
 		// The stats window is built once and reused; its close callback collapses the panel's
 		// extended info.
-		_statsWindow = UnitStatsWindow.Create(null, new CallbackWindow.Callback( () => { _armyPanel.HideExtendedInfo(); } ), true );
+		_statsWindow = UnitStatsWindow.Create(null, new CallbackWindow.Callback( () => { _armyPanel.HideExtendedInfo(); } ), false );
 		_statsWindow.transform.SetParent( transform );
 		_statsWindow.transform.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
 		// Starts hidden; Open activates it together with the blocker.

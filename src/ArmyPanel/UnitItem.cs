@@ -64,7 +64,7 @@ namespace ArmyPanel
 		{
 			// A release within 0.3 s counts as a click; a longer hold has already fired as a long
 			// click from Update.
-			if( !eventData.dragging && (_pointerPressedTime < 0 || Time.time < _pointerPressedTime + 0.3f ))
+			if( !eventData.dragging && (_pointerPressedTime >= 0 && Time.time < _pointerPressedTime + 0.3f ))
 				OnClick();
 
 			_pointerPressedTime = -1;
