@@ -76,8 +76,22 @@ public class ArmyAdapter : DragAndDrop.Adapter
 		}
 	}
 
+	/// <summary>
+	/// A stack dropped on another of its type joins it, as a move of its units that the split bar
+	/// can share out again.
+	/// </summary>
 	public override void SwapItems(DragAndDrop.Item item1, DragAndDrop.Slot slot1, DragAndDrop.Item item2, DragAndDrop.Slot slot2)
 	{
+		ArmyController.ArmyUnit target = _army.GetArmyUnit(slot2.GetIndex());
+		if (UnitStats.EqualType(_army.GetUnit(slot1.GetIndex()), target._desc)) {
+			target._desc.AddUnit(_army.RemoveUnit(slot1.GetIndex())._desc);
+			Destroy(item1.gameObject);
+			foreach (IArmyAdapterListener listener in _listeners) {
+				listener.OnMoveUnit(target, slot1.GetIndex(), slot2.GetIndex());
+			}
+			return;
+		}
+
 		base.SwapItems(item1, slot1, item2, slot2);
 
 		ArmyController.ArmyUnit unit1 = _army.RemoveUnit(slot1.GetIndex());
