@@ -226,7 +226,7 @@ public static class Host
         if (text != null && !inButton && text.isActiveAndEnabled && text.text.Length > 0)
             sb.Append(path).Append(": ").Append(text.text.Replace("\n", " / ")).Append(text.color == Color.gray ? " (greyed)\n" : "\n");
         Image image = t.GetComponent<Image>();
-        if (image != null && image.color == Color.gray)
+        if (image != null && (image.color == Color.gray || image.material.color == Color.gray))
             sb.Append(path).Append(" (greyed)\n");
         foreach (Transform child in t)
             Print(child, path + "/" + child.name, sb, inButton || button != null);

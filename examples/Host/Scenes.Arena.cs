@@ -48,12 +48,12 @@ Canvas: Canvas CanvasScaler
       Text: Text text=菜单
     armyPanel: ArmyPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
       adapter: ArmyAdapter
-        slot0: Image DragAndDrop.Slot
-        slot1: Image DragAndDrop.Slot
-        slot2: Image DragAndDrop.Slot
-        slot3: Image DragAndDrop.Slot
-        slot4: Image DragAndDrop.Slot
-        slot5: Image DragAndDrop.Slot
+        slot0: Image UnitSlot
+        slot1: Image UnitSlot
+        slot2: Image UnitSlot
+        slot3: Image UnitSlot
+        slot4: Image UnitSlot
+        slot5: Image UnitSlot
       armyStats: ArmyStatsController
       splitBar: SplitBarController
         position0:
@@ -66,7 +66,8 @@ Canvas: Canvas CanvasScaler
           back:
             fill: Image
           slider: Slider
-      blocker: Button active=false
+      statsBlocker: Button active=false
+      splitBlocker: Button active=false
     kingdomPanel: KingdomPanelController Animator _graph=""Shown Show:Shown Hide:Hidden"" active=false
       armies:
     townPanel: TownPanelController Animator _graph=""Hidden Show:Shown Hide:Hidden""
@@ -158,9 +159,9 @@ Canvas: Canvas CanvasScaler
             Link(root, "worldUI/gameMenu/saveTable", "_menu", "worldUI/gameMenu");
             Link(root, "worldUI/gameMenu/loadTable", "_menu", "worldUI/gameMenu");
             Link(root, "worldUI/armyPanel/armyStats", "_armyPanel", "worldUI/armyPanel");
-            Link(root, "worldUI/armyPanel/armyStats", "_blocker", "worldUI/armyPanel/blocker");
+            Link(root, "worldUI/armyPanel/armyStats", "_blocker", "worldUI/armyPanel/statsBlocker");
             Link(root, "worldUI/armyPanel/splitBar", "_armyPanel", "worldUI/armyPanel");
-            Link(root, "worldUI/armyPanel/splitBar", "_blocker", "worldUI/armyPanel/blocker");
+            Link(root, "worldUI/armyPanel/splitBar", "_blocker", "worldUI/armyPanel/splitBlocker");
             Transform g = game.transform;
             Set(root, "worldUI", g, "worldMap", "camera");
             Set(root, "battleUI", g, "battleMap", "camera");
