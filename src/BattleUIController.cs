@@ -244,6 +244,17 @@ public class BattleUIController : GameUIController
 		}
 	}
 
+	// A long press on a battle unit shows its hint.
+	protected override void ClickLong (GameObjectController gOC)
+	{
+		BattleUnitController unit = gOC.GetComponent<BattleUnitController> ();
+		if (unit != null) {
+			Modals.Open (UnitHintModal.Create (unit));
+		} else {
+			base.ClickLong (gOC);
+		}
+	}
+
 	/// <summary>
 	/// The unit panel shows any selected battle unit to a human side; its own units also get the
 	/// cancel button there.
