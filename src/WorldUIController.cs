@@ -359,6 +359,7 @@ public class WorldUIController : GameUIController
 		base.ShowUserInterface ();
 		_directions.Show ();
 		_kingdomPanel.gameObject.SetActive (true);
+		_kingdomPanel.Show ();
 	}
 
 	// Скрывает интерфейс (поле, боковая панелька)
