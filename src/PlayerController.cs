@@ -315,8 +315,8 @@ public class PlayerController : MonoBehaviour {
 	// Turns -------------------------------------------------------------------------
 
 	/// <summary>
-	/// Armies recover, towns build, production refills each week (rounds 1, 8, 15 …) and the
-	/// income is paid; gold does not go below zero and mana not above the maximum.
+	/// Armies recover, towns build, production refills and the income is paid; gold does not go
+	/// below zero and mana not above the maximum.
 	/// </summary>
 	public void NewWorldRound(int round) {
 		foreach (ArmyController army in GetArmies()) {
@@ -324,9 +324,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		foreach (TownController town in GetTowns()) {
 			town.NewWorldRound();
-			if (round % 7 == 1) {
-				town.RestoreProduction();
-			}
+			town.RestoreProduction();
 		}
 		_gold = Mathf.Max(0, _gold + Income(ResourceType.GOLD));
 		AddMana(Income(ResourceType.MANA));
