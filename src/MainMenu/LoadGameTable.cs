@@ -7,12 +7,12 @@ namespace MainMenu
         public LoadGamePage _loadGamePage;
 
         /// <summary>
-        /// Selecting the row that is already selected loads it at once; any other row just becomes
-        /// the selection.
+        /// Selecting the row that is already selected loads it at once, unless it is empty; any
+        /// other row just becomes the selection.
         /// </summary>
         protected override void OnItemSelect(Transform selection)
         {
-            if (_selection == selection)
+            if (_selection == selection && !selection.GetComponent<LoadGameTableItem>().IsEmpty())
             {
                 _loadGamePage.OnClickNext();
             }
