@@ -58,7 +58,8 @@ public class SaveTests : GameTest
     {
         string hexes = string.Concat(Enumerable.Range(0, 120).Select(i => Hex(i / 10, i % 10).GetComponent<HexagonController>()).Select(h =>
             !h.gameObject.activeSelf ? '-' : "+bod"[(h.BasedBy ? 1 : 0) + (h.OccupiedBy ? 2 : 0)]));
-        return string.Join("\n", Screen().Split('\n').Where(l => !l.Contains("/title: "))) + "\n" + hexes;
+        // Titles fade and the kingdom panel comes back with a turn: neither is the game's state.
+        return string.Join("\n", Screen().Split('\n').Where(l => !l.Contains("/title: ") && !l.Contains("/kingdomPanel/"))) + "\n" + hexes;
     }
 
     [Fact]
