@@ -178,6 +178,7 @@ public static class Host
         if (map == null) throw new InvalidOperationException("no map in the scene");
         GameObject hex = map.GetHexagonObject(x, y);
         if (hex == null) throw new ArgumentException("no hex at " + x + " " + y);
+        if (Blocked(hex)) return;
         Input.SetPointer(Camera.main.WorldToScreenPoint(hex.transform.position), true);
         PlayerLoop.Step(1 + (int)(seconds / PlayerLoop.FrameTime));
         // Released over the hex still, though the camera may have glided meanwhile.
