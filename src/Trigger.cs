@@ -81,13 +81,12 @@ public class Trigger
       GameObjectController goc = go.GetComponent<GameObjectController>();
       OwnedObjectController owner = go.GetComponent<OwnedObjectController>();
 
+      goc.Deserialize(_summonNode, game._ui._playground);
+
       if (owner)
       {
-        // Ownership is set before Deserialize, so saved data read next can overwrite it.
         owner.SetOwner(game.GetIndependents());
       }
-
-      goc.Deserialize(_summonNode, game._ui._playground);
     }
   }
 
