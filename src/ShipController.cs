@@ -48,9 +48,10 @@ public class ShipController : GameObjectController
     public override bool OnMovedOn(GameObjectController visitor)
     {
         ArmyController army = visitor.GetComponent<ArmyController>();
-        if (army)
+        if (army && !army.HasPassive<MoveOnWater>())
         {
             army.SetShip(this);
+            Hex.BasedBy = null;
         }
 
         return false;
