@@ -687,7 +687,7 @@ public class WorldUIController : GameUIController
                 if (unitA == null || unitA.IsDead())
                     continue;                
                 AttackAbility atn = unitA.MainAttackAbility;
-                if (!atn.IsRanged() && numOfHit < 2)
+                if (atn == null || !atn.IsRanged() && numOfHit < 2)
                     continue;
                 float coef = 1.0f;
                 // While the gate stands, every active attacker unit hits the gate instead of
