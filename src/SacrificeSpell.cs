@@ -39,8 +39,8 @@ public class SacrificeSpell : BuffAbility
         // Half the stack's total lives becomes mana, e.g. 25 lives gives 12 by integer division.
         int manaAmount = unit._stats.GetTotalLives() / 2;
         player.AddMana(manaAmount);
-        // Damage equal to its current lives, as magic, kills it.
-        EventController.OnDamage(null, unit, unit.GetLives(), DamageType.Magic);
+        // Damage equal to the stack's total lives, as magic, kills it.
+        EventController.OnDamage(null, unit, unit._stats.GetTotalLives(), DamageType.Magic);
     }
 
     public override SelectionFlag GetSelectionFlag()
