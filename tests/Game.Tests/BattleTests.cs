@@ -419,12 +419,16 @@ public class BattleTests : GameTest
         StartGame();
         AttackTheComputer(7);
         Run("click " + Window + "battleButton");
+        Learn("Bless");
         Order(5, 2, 5, 4);
+        Cast("Bless", 5, 4);
         Assert.Equal(2, Unit(1, 0).Moves);
         EndTurn();
         Assert.Equal(Player(1), Find<BattleUIController>("Canvas/battleUI").CurrentPlayer());
         Assert.Equal(4, Unit(1, 0).Moves);
-        Assert.Equal(5, Player(2).GetMana());
+        Run("hex 5 4");
+        Assert.Contains(Battle + "unitPanel/enchantments/enchantmentPrefab/text: 2", Screen());
+        Assert.Equal(10 - 5, Player(2).GetMana());
         Assert.All(Enumerable.Range(0, 3), i => Assert.True(At(Unit(2, i)).Item2 < 17));
         Assert.True(TotalLives(Unit(1, 0)) < 64);
     }
