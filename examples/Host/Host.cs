@@ -14,9 +14,10 @@ public static class Host
 {
     static bool _started;
 
-    /// <summary>Builds each scene as it loads, and loads the main menu.</summary>
+    /// <summary>Starts the program afresh: builds each scene as it loads, and loads the main menu.</summary>
     public static void Start()
     {
+        PlayerLoop.Reset();
         if (!_started)
         {
             SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);

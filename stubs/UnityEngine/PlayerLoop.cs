@@ -76,8 +76,8 @@ namespace UnityEngine
 
         static void StepOne()
         {
-            Time.time += FrameTime;
             Time.frameCount++;
+            Time.time = Time.frameCount * FrameTime;
 
             foreach (Behaviour b in _behaviours.ToArray())
             {
@@ -119,6 +119,21 @@ namespace UnityEngine
                 if (b is MonoBehaviour) Messages.Send(b, message);
                 else if (message == "Update") b.EngineUpdate();
             }
+        }
+
+        /// <summary>A fresh start of the program: no objects, nothing pending, time at 0.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in Roots().ToArray()) go.DestroyNow();
+            _destroys.Clear();
+            _invokes.Clear();
+            _coroutines.Clear();
+            Errors.Clear();
+            Time.time = 0f;
+            Time.frameCount = 0;
+            Input.SetPointer(Vector3.zero, false);
+            Input.EndOfFrame();
+            SceneManagement.SceneManager.Reset();
         }
 
         /// <summary>Destroys every scene root that is not kept by DontDestroyOnLoad.</summary>

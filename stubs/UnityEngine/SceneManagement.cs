@@ -40,6 +40,12 @@ namespace UnityEngine.SceneManagement
             return _async;
         }
 
+        internal static void Reset()
+        {
+            _pending = null;
+            _async = null;
+        }
+
         internal static void EndOfFrame()
         {
             if (_async != null)

@@ -16,7 +16,6 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
         GameConfiguration.playerProfile = profile;
         UnityEngine.Random.InitState(1);
-        PlayerLoop.Errors.Clear();
         Host.Start();
     }
 
