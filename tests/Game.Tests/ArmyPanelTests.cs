@@ -13,12 +13,7 @@ public class ArmyPanelTests : GameTest
     /// <summary>Plays the menu up to the first turn and selects the player's army at 2 2.</summary>
     void SelectArmy()
     {
-        Run("click Canvas/Menu/pages/MainPage/Buttons/NewGame");
-        Run("click Canvas/Menu/pages/NewGamePage/Buttons/Singleplayer");
-        Run("click Canvas/Menu/pages/SelectScenarioPage/nextButton");
-        Run("click Canvas/Menu/pages/SetupScenarioPage/nextButton");
-        Run("frames 60");
-        Run("click Canvas/Modals/newTurnWindowPrefab/continueButton");
+        StartGame();
         Run("hex 2 2");
     }
 

@@ -7,21 +7,6 @@ public class ArmyTests : GameTest
 {
     const string Modals = "Canvas/Modals/";
 
-    void StartGame()
-    {
-        Run("click Canvas/Menu/pages/MainPage/Buttons/NewGame");
-        Run("click Canvas/Menu/pages/NewGamePage/Buttons/Singleplayer");
-        Run("click Canvas/Menu/pages/SelectScenarioPage/nextButton");
-        Run("click Canvas/Menu/pages/SetupScenarioPage/nextButton");
-        Run("frames 60");
-        Run("click " + Modals + "newTurnWindowPrefab/continueButton");
-    }
-
-    static PlayerController[] Players()
-    {
-        return Find<GameController>("arena").Players.GetComponentsInChildren<PlayerController>();
-    }
-
     static PlayerController Alice()
     {
         return Players()[1];
@@ -30,11 +15,6 @@ public class ArmyTests : GameTest
     static ArmyController Army()
     {
         return Alice().GetArmies()[0];
-    }
-
-    static WorldHexagonController Hex(int x, int y)
-    {
-        return (WorldHexagonController)Find<WorldMapController>("arena/worldMap").GetHex(x, y);
     }
 
     static string At(Component c)

@@ -6,16 +6,6 @@ public class BattleTests : GameTest
 {
     const string Window = "Canvas/Modals/battleWindowPrefab/";
 
-    void StartGame()
-    {
-        Run("click Canvas/Menu/pages/MainPage/Buttons/NewGame");
-        Run("click Canvas/Menu/pages/NewGamePage/Buttons/Singleplayer");
-        Run("click Canvas/Menu/pages/SelectScenarioPage/nextButton");
-        Run("click Canvas/Menu/pages/SetupScenarioPage/nextButton");
-        Run("frames 60");
-        Run("click Canvas/Modals/newTurnWindowPrefab/continueButton");
-    }
-
     /// <summary>Alice's army walks at the Independents, who guard the hexes around them.</summary>
     void MeetIndependents()
     {
@@ -33,11 +23,6 @@ public class BattleTests : GameTest
     static ArmyController Army(int player)
     {
         return Player(player).GetArmies()[0];
-    }
-
-    static GameObject Hex(int x, int y)
-    {
-        return Find<WorldMapController>("arena/worldMap").GetHexagonObject(x, y);
     }
 
     static (int, int) At(ArmyController army)
@@ -71,7 +56,7 @@ public class BattleTests : GameTest
         Find<WorldUIController>("Canvas/worldUI").SelectUnit(null);
         Run("frames 1");
         Assert.DoesNotContain("armyPanel", Screen());
-        Army(2).SetField(Hex(3, 4));
+        Army(2).SetField(Hex(3, 4).gameObject);
         Run("frames 10");
         string screen = Screen();
         Assert.Contains(Window + "mainText: 电脑玩家 I. vs Alice", screen);
@@ -82,8 +67,8 @@ public class BattleTests : GameTest
     /// <summary>The computer's army waits at (10, 7) or in its town (10, 8); Alice's army attacks from (9, 8).</summary>
     void AttackTheComputer(int y)
     {
-        Army(2).SetField(Hex(10, y));
-        Army(1).SetField(Hex(9, 8));
+        Army(2).SetField(Hex(10, y).gameObject);
+        Army(1).SetField(Hex(9, 8).gameObject);
         Run("hex 9 8");
         Run("hex 10 " + y);
         Run("hex 10 " + y);
@@ -114,7 +99,7 @@ public class BattleTests : GameTest
     public void TwoComputerPlayersFightWithoutAWindow()
     {
         StartGame();
-        Army(2).SetField(Hex(4, 6));
+        Army(2).SetField(Hex(4, 6).gameObject);
         Run("frames 1");
         Assert.DoesNotContain("battleWindowPrefab", Screen());
         Assert.Empty(Player(0).GetArmies());
@@ -169,7 +154,7 @@ public class BattleTests : GameTest
     public void TheRuinsGarrisonBattleEndsWithTheRewardAndTheRuinsExplored()
     {
         StartGame();
-        Army(1).SetField(Hex(1, 5));
+        Army(1).SetField(Hex(1, 5).gameObject);
         Run("click Canvas/Modals/explorationWindowPrefab/continueButton");
         Assert.Contains("Canvas/battleUI/endTurn", Screen());
         // The garrison falls (the battle itself is played in the tactical battle's tests).

@@ -27,6 +27,27 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
+    /// <summary>Plays the main menu up to the demo's first turn, and closes its window.</summary>
+    protected void StartGame(string type = "Singleplayer", bool closeWindow = true)
+    {
+        Run("click Canvas/Menu/pages/MainPage/Buttons/NewGame");
+        Run("click Canvas/Menu/pages/NewGamePage/Buttons/" + type);
+        Run("click Canvas/Menu/pages/SelectScenarioPage/nextButton");
+        Run("click Canvas/Menu/pages/SetupScenarioPage/nextButton");
+        Run("frames 60");
+        if (closeWindow) Run("click Canvas/Modals/newTurnWindowPrefab/continueButton");
+    }
+
+    protected static PlayerController[] Players()
+    {
+        return Find<GameController>("arena").Players.GetComponentsInChildren<PlayerController>();
+    }
+
+    protected static WorldHexagonController Hex(int x, int y)
+    {
+        return (WorldHexagonController)Find<WorldMapController>("arena/worldMap").GetHex(x, y);
+    }
+
     protected string Screen()
     {
         return Host.Run("screen");

@@ -11,16 +11,6 @@ public class SaveTests : GameTest
 
     string Saved(string file) => System.IO.Path.Combine(DataPath, "Singleplayer", file);
 
-    void StartGame(string type = "Singleplayer")
-    {
-        Run("click " + Pages + "MainPage/Buttons/NewGame");
-        Run("click " + Pages + "NewGamePage/Buttons/" + type);
-        Run("click " + Pages + "SelectScenarioPage/nextButton");
-        Run("click " + Pages + "SetupScenarioPage/nextButton");
-        Run("frames 60");
-        Run(Continue);
-    }
-
     void EndTurn()
     {
         Run("click Canvas/worldUI/endTurn");

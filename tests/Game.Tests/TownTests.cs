@@ -8,16 +8,6 @@ public class TownTests : GameTest
     const string Upgrade = "Canvas/Modals/townUpgradeModal/";
     const string Migrate = "Canvas/Modals/townMigrateModal/";
 
-    void StartGame()
-    {
-        Run("click Canvas/Menu/pages/MainPage/Buttons/NewGame");
-        Run("click Canvas/Menu/pages/NewGamePage/Buttons/Singleplayer");
-        Run("click Canvas/Menu/pages/SelectScenarioPage/nextButton");
-        Run("click Canvas/Menu/pages/SetupScenarioPage/nextButton");
-        Run("frames 60");
-        Run("click Canvas/Modals/newTurnWindowPrefab/continueButton");
-    }
-
     /// <summary>Ends Alice's turn, and opens her next one.</summary>
     void EndTurn()
     {
@@ -29,11 +19,6 @@ public class TownTests : GameTest
 
     static PlayerController Alice { get { return Find<GameController>("arena").Players.transform.GetChild(1).GetComponent<PlayerController>(); } }
     static PlayerController Computer { get { return Find<GameController>("arena").Players.transform.GetChild(2).GetComponent<PlayerController>(); } }
-
-    static WorldHexagonController Hex(int x, int y)
-    {
-        return (WorldHexagonController)Find<WorldMapController>("arena/worldMap").GetHex(x, y);
-    }
 
     static TownController Town(int x, int y)
     {

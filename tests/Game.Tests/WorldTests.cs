@@ -7,17 +7,6 @@ public class WorldTests : GameTest
 {
     const string NewTurn = "Canvas/Modals/newTurnWindowPrefab/";
 
-    /// <summary>Plays the main menu up to the demo's first turn, and closes its window.</summary>
-    void StartGame(bool closeWindow = true)
-    {
-        Run("click Canvas/Menu/pages/MainPage/Buttons/NewGame");
-        Run("click Canvas/Menu/pages/NewGamePage/Buttons/Singleplayer");
-        Run("click Canvas/Menu/pages/SelectScenarioPage/nextButton");
-        Run("click Canvas/Menu/pages/SetupScenarioPage/nextButton");
-        Run("frames 60");
-        if (closeWindow) Run("click " + NewTurn + "continueButton");
-    }
-
     void EndTurn()
     {
         Run("click Canvas/worldUI/endTurn");
@@ -25,20 +14,10 @@ public class WorldTests : GameTest
         Run("frames 30");
     }
 
-    static PlayerController[] Players()
-    {
-        return Find<GameController>("arena").Players.GetComponentsInChildren<PlayerController>();
-    }
-
-    static WorldHexagonController Hex(int x, int y)
-    {
-        return (WorldHexagonController)Find<WorldMapController>("arena/worldMap").GetHex(x, y);
-    }
-
     [Fact]
     public void StartShowsTheScenarioAndTheFirstHumansTurn()
     {
-        StartGame(false);
+        StartGame(closeWindow: false);
         Assert.Equal(new[] { "Independents:IndependentsController", "Alice:HumanPlayer", "电脑玩家 I.:IndependentsController" },
                      Players().Select(p => p.name + ":" + p.GetType().Name));
         Assert.All(Players(), p => Assert.Equal((1, 1), (p.GetArmies().Count, p.GetTowns().Count)));
