@@ -12,7 +12,7 @@ public class EditorTests : GameTest
         EditorExample.NewWorld(8, 6);
     }
 
-    static WorldHexagonController Hex(int x, int y)
+    static WorldHexagonController Tile(int x, int y)
     {
         return (WorldHexagonController)EditorExample.World.GetHex(x, y);
     }
@@ -26,10 +26,10 @@ public class EditorTests : GameTest
     public void PaintingSetsTheHexesWithinTheBrushOfTheNearestHex()
     {
         Assert.All(EditorExample.Hexes(), h => Assert.Equal(TerrainType.WATER, h.GetTerrainType()));
-        EditorExample.Paint(TerrainType.GRASS, 1, Hex(3, 2).transform.position + new Vector3(0.3f, 0f, 0.2f));
+        EditorExample.Paint(TerrainType.GRASS, 1, Tile(3, 2).transform.position + new Vector3(0.3f, 0f, 0.2f));
         Assert.All(EditorExample.Hexes(), h =>
         {
-            bool inBrush = MapController.FlyDistance(h, Hex(3, 2)) <= 1;
+            bool inBrush = MapController.FlyDistance(h, Tile(3, 2)) <= 1;
             Assert.Equal(inBrush ? TerrainType.GRASS : TerrainType.WATER, h.GetTerrainType());
             Assert.Equal(inBrush, h._shore.mesh != null);
         });
@@ -42,17 +42,17 @@ public class EditorTests : GameTest
     [Fact]
     public void ObjectsStandOnTheirHexesAndTheBoxFramesTheSelectedOne()
     {
-        EditorExample.Paint(TerrainType.GRASS, 1, Hex(3, 2).transform.position);
+        EditorExample.Paint(TerrainType.GRASS, 1, Tile(3, 2).transform.position);
         GameObject rock = EditorExample.PlaceEnvironment("rock", 3, 2, 75f);
-        Assert.Same(Hex(3, 2).GetEnvironment(), rock.transform.parent);
-        Assert.Equal(Hex(3, 2).GetPosition(), rock.transform.position);
+        Assert.Same(Tile(3, 2).GetEnvironment(), rock.transform.parent);
+        Assert.Equal(Tile(3, 2).GetPosition(), rock.transform.position);
         Assert.Equal(60f, rock.transform.eulerAngles.y, 2);
-        Assert.True(Hex(3, 2).IsBlocked());
+        Assert.True(Tile(3, 2).IsBlocked());
 
         PlaceController well = EditorExample.AddPlace("wellPrefab", 2, 2);
         GameObjectController gold = EditorExample.AddResource("goldPrefab", 4, 2);
         Assert.Equal(("places", "resources"), (well.transform.parent.name, gold.transform.parent.name));
-        Assert.Equal((well, gold), ((GameObjectController)Hex(2, 2).BasedBy, Hex(4, 2).BasedBy));
+        Assert.Equal((well, gold), ((GameObjectController)Tile(2, 2).BasedBy, Tile(4, 2).BasedBy));
 
         EditorExample.Select(rock);
         Transform box = EditorExample.Box.transform;
@@ -67,7 +67,7 @@ public class EditorTests : GameTest
     [Fact]
     public void ASavedMapReadsBackToTheSameHexes()
     {
-        EditorExample.Paint(TerrainType.GRASS, 1, Hex(3, 2).transform.position);
+        EditorExample.Paint(TerrainType.GRASS, 1, Tile(3, 2).transform.position);
         EditorExample.PlaceEnvironment("rock", 3, 2, 130f);
         EditorExample.AddPlace("wellPrefab", 2, 2);
         EditorExample.AddResource("goldPrefab", 4, 2);

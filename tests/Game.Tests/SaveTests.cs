@@ -39,9 +39,7 @@ public class SaveTests : GameTest
         Run("frames 60");
     }
 
-    static ArmyController AlicesArmy() => Find<GameController>("arena").Players.GetComponentsInChildren<PlayerController>()[1].GetArmies()[0];
-
-    static UnityEngine.GameObject Hex(int x, int y) => Find<MapController>("arena/worldMap").GetHex(x, y).gameObject;
+    static ArmyController AlicesArmy() => Players()[1].GetArmies()[0];
 
     /// <summary>The screen without passing titles, and the map as seen: each hex hidden, or what stands on it.</summary>
     string Seen()
@@ -102,8 +100,8 @@ public class SaveTests : GameTest
         Run("hex 3 1");
         Run("hex 3 1");
         Run("frames 70");
-        AlicesArmy().SetField(Hex(9, 2));
-        AlicesArmy().SetField(Hex(3, 1));
+        AlicesArmy().SetField(Hex(9, 2).gameObject);
+        AlicesArmy().SetField(Hex(3, 1).gameObject);
         Run("frames 70");
         string seen = Seen();
         Assert.Contains("resourcesPanel/gold: 1104\n", seen);
@@ -160,7 +158,7 @@ public class SaveTests : GameTest
         StartGame();
         // Owned places, a hero's artifact and a town upgrade underway: what the screen hardly shows.
         foreach ((int x, int y) in new[] { (4, 3), (0, 6), (5, 2) })
-            AlicesArmy().SetField(Hex(x, y));
+            AlicesArmy().SetField(Hex(x, y).gameObject);
         ((HeroStats)AlicesArmy().GetHero()).AddArtifact(ConfigStatsProvider.GetArtifact("Elven Bow"));
         Run("hex 1 1");
         Run("click Canvas/worldUI/townPanel/upgrade/button");
