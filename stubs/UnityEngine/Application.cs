@@ -1,8 +1,7 @@
 // A stand-in for Unity: Application, PlayerPrefs kept in a file under persistentDataPath, Debug
-// writing to standard error, KeyCode and Assertions.
+// writing to standard error, KeyCode, the Assertions namespace and the pointer.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -24,8 +23,6 @@ namespace UnityEngine
         }
 
         public static string dataPath { get { return Path.Combine(persistentDataPath, "data"); } }
-
-        public static bool isPlaying { get { return true; } }
 
         /// <summary>Set by Quit; the host ends when it sees it.</summary>
         public static bool isQuitting { get; private set; }
@@ -63,33 +60,19 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, string value)
-        {
-            Values[key] = value;
-            Save();
-        }
-
         public static void Save()
         {
             File.WriteAllLines(_file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"),
                                Values.Select(p => p.Key + "\t" + p.Value.Replace("\n", "\\n")));
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void SetString(string key, string value) { Set(key, value); }
+        public static void SetString(string key, string value) { Values[key] = value; Save(); }
         public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static int GetInt(string key, int defaultValue = 0) { int v; return Values.ContainsKey(key) && int.TryParse(Values[key], NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string key, float defaultValue = 0f) { float v; return Values.ContainsKey(key) && float.TryParse(Values[key], NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
 
         /// <summary>Also kept in PlayerLoop.Errors, so a reader can see what Unity would have logged.</summary>
@@ -98,27 +81,15 @@ namespace UnityEngine
             PlayerLoop.Errors.Add(exception);
             Console.Error.WriteLine("exception: " + exception);
         }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    public enum KeyCode { None, Escape, Return, Space, Mouse0, Mouse1 }
+    public enum KeyCode { None, Escape }
 }
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null)
-        {
-            if (!condition) throw new Exception("Assertion failed: " + message);
-        }
-
-        public static void IsFalse(bool condition, string message = null) { IsTrue(!condition, message); }
-        public static void IsNotNull(object value, string message = null) { IsTrue(value != null, message); }
-        public static void IsNull(object value, string message = null) { IsTrue(value == null, message); }
-        public static void AreEqual<T>(T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message); }
-    }
+    /// <summary>The game's files import the namespace and call nothing in it; a namespace needs a type to exist.</summary>
+    public static class Assert { }
 }
 
 namespace UnityEngine
@@ -141,10 +112,7 @@ namespace UnityEngine
 
         internal static void EndOfFrame() { _heldLastFrame = _held; }
 
-        public static bool GetMouseButton(int button) { return button == 0 && _held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && _held && !_heldLastFrame; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !_held && _heldLastFrame; }
-        public static int touchCount { get { return 0; } }
-        public static bool GetKeyDown(KeyCode key) { return false; }
     }
 }

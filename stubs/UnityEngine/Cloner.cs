@@ -43,8 +43,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name, false);
             copy.SetActive(source.activeSelf);
-            copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             Transform st = source.transform, ct = copy.transform;
             map[st] = ct;

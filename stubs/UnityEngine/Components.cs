@@ -11,11 +11,6 @@ namespace UnityEngine
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Texture : Object
     {
         public int width, height;
@@ -59,35 +54,28 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect = new Rect(0, 0, 100, 100);
-        public Texture2D texture;
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        public Shader shader;
         public Texture mainTexture;
-
-        public Material(Shader shader) { this.shader = shader; }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             mainTexture = source.mainTexture;
             foreach (KeyValuePair<string, object> pair in source._values) _values[pair.Key] = pair.Value;
         }
 
-        Material() { }
+        internal Material() { }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetColor(string name, Color value) { _values[name] = value; }
         public Color GetColor(string name) { object v; return _values.TryGetValue(name, out v) ? (Color)v : Color.white; }
         public void SetFloat(string name, float value) { _values[name] = value; }
-        public float GetFloat(string name) { object v; return _values.TryGetValue(name, out v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { _values[name] = value; }
-        public Texture GetTexture(string name) { object v; return _values.TryGetValue(name, out v) ? (Texture)v : null; }
         public void SetTextureScale(string name, Vector2 value) { _values[name + "_ST"] = value; }
     }
 
@@ -96,23 +84,8 @@ namespace UnityEngine
         public Vector3[] vertices = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
-        public Vector3[] normals = new Vector3[0];
-        public Color[] colors = new Color[0];
-        public Bounds bounds;
 
-        public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) return;
-            Vector3 min = vertices[0], max = vertices[0];
-            foreach (Vector3 v in vertices)
-            {
-                min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-                max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
-            }
-            bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
-        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
+        public void RecalculateNormals() { }
     }
 
     public class AudioClip : Object { }
@@ -123,11 +96,9 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material
         {
-            get { return _material ?? (_material = new Material((Shader)null) { name = "Default-Material" }); }
+            get { return _material ?? (_material = new Material { name = "Default-Material" }); }
             set { _material = value; }
         }
-        public Material sharedMaterial { get { return material; } set { _material = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -137,12 +108,10 @@ namespace UnityEngine
         public Color color = Color.white;
     }
     public class TrailRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
 
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Collider : Component
@@ -158,12 +127,6 @@ namespace UnityEngine
         public override Bounds bounds { get { return new Bounds(transform.position + center, size); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-    }
-
     public class ParticleSystem : Component
     {
         public bool isPlaying = true;
@@ -171,22 +134,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
-    }
-
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1f;
-    }
+    public class AudioSource : Behaviour { }
 
     public struct AnimatorStateInfo
     {
@@ -210,7 +158,6 @@ namespace UnityEngine
 
         /// <summary>Every trigger set, in order, for a reader to check.</summary>
         public readonly List<string> TriggerLog = new List<string>();
-        public float speed = 1f;
 
         string State { get { return _state ?? (_state = Rules().FirstOrDefault() ?? "Idle"); } }
 
@@ -220,11 +167,6 @@ namespace UnityEngine
         public void ResetTrigger(string name) { _triggers.Remove(name); }
         public void SetBool(string name, bool value) { _parameters[name] = value; }
         public bool GetBool(string name) { object v; return _triggers.Contains(name) || (_parameters.TryGetValue(name, out v) && v is bool && (bool)v); }
-        public void SetInteger(string name, int value) { _parameters[name] = value; }
-        public int GetInteger(string name) { object v; return _parameters.TryGetValue(name, out v) ? (int)v : 0; }
-        public void SetFloat(string name, float value) { _parameters[name] = value; }
-        public float GetFloat(string name) { object v; return _parameters.TryGetValue(name, out v) ? (float)v : 0f; }
-        public void Play(string stateName) { Enter(stateName); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -267,8 +209,6 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox, SolidColor, Depth, Nothing }
-
     /// <summary>
     /// A plain top-down camera over the ground plane: the screen's centre lies under the camera,
     /// and a pixel is `pixelSize` world units.
@@ -276,9 +216,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float pixelSize = 0.02f;
-        public float fieldOfView = 60f;
-        public bool orthographic = true;
-        public float orthographicSize = 5f;
 
         public static Camera main
         {
@@ -287,7 +224,7 @@ namespace UnityEngine
                 foreach (GameObject go in PlayerLoop.SceneObjects())
                 {
                     Camera c = go.GetComponent<Camera>();
-                    if (c != null && go.activeInHierarchy && (go.tag == "MainCamera" || c.enabled)) return c;
+                    if (c != null && c.isActiveAndEnabled) return c;
                 }
                 return null;
             }
@@ -298,7 +235,7 @@ namespace UnityEngine
             Vector3 p = transform.position;
             Vector3 origin = new Vector3(p.x + (position.x - Screen.width / 2f) * pixelSize, p.y,
                                          p.z + (position.y - Screen.height / 2f) * pixelSize);
-            return new Ray(origin, Vector3.down);
+            return new Ray(origin, -Vector3.up);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -306,12 +243,6 @@ namespace UnityEngine
             Vector3 p = transform.position;
             return new Vector3((position.x - p.x) / pixelSize + Screen.width / 2f,
                                (position.z - p.z) / pixelSize + Screen.height / 2f, p.y - position.y);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Ray ray = ScreenPointToRay(position);
-            return ray.GetPoint(position.z);
         }
     }
 

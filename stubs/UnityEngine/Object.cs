@@ -11,12 +11,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
-
     public class Object
     {
         [SerializeField] private string _objectName = "";
@@ -97,18 +91,6 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, parent);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Cloner.Clone(original, null);
-            Transform t = copy is Component ? ((Component)(Object)copy).transform : (copy as GameObject)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return copy;
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in PlayerLoop.SceneObjects())
@@ -127,7 +109,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject.transform; } }
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 
@@ -224,17 +205,10 @@ namespace UnityEngine
         [SerializeField] private bool _activeSelf = true;
         internal bool _alive;      // part of a scene, not a loaded asset
         internal bool _keepOnLoad;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool alive)
         {

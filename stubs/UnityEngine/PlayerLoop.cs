@@ -29,7 +29,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float time;
-            public float repeat = -1f;
         }
 
         internal static void AddObject(GameObject go) { _objects.Add(go); }
@@ -53,19 +52,14 @@ namespace UnityEngine
             _destroys.Add((obj, time));
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
-            _invokes.Add(new Invocation { target = target, method = method, time = Time.time + delay, repeat = repeat });
+            _invokes.Add(new Invocation { target = target, method = method, time = Time.time + delay });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
             _invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return _invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
         }
 
         public static void Step(int frames = 1)
@@ -90,7 +84,7 @@ namespace UnityEngine
             foreach (Invocation inv in _invokes.Where(x => x.time <= Time.time + 1e-4f).ToArray())
             {
                 if (!_invokes.Contains(inv)) continue;
-                if (inv.repeat > 0f) inv.time += inv.repeat; else _invokes.Remove(inv);
+                _invokes.Remove(inv);
                 if (!inv.target) continue;
                 MethodInfo m = Messages.Find(inv.target.GetType(), inv.method);
                 if (m != null) Messages.Send(inv.target, inv.method);
@@ -151,10 +145,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get { return PlayerLoop.FrameTime; } }
-        public static float unscaledDeltaTime { get { return PlayerLoop.FrameTime; } }
-        public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get; internal set; }
-        public static float timeScale = 1f;
     }
 
     public class MonoBehaviour : Behaviour
@@ -167,11 +158,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in PlayerLoop._coroutines.Where(c => c._owner == this).ToArray())
@@ -180,12 +166,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
+            PlayerLoop.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()
@@ -196,11 +177,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             PlayerLoop.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.IsInvoking(this, methodName);
         }
 
         public static void print(object message)
@@ -216,8 +192,6 @@ namespace UnityEngine
         internal float _seconds;
         public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
-
-    public class WaitForEndOfFrame : YieldInstruction { }
 
     public class Coroutine : YieldInstruction
     {

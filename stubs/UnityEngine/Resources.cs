@@ -43,11 +43,6 @@ namespace UnityEngine
             return LoadAll(path, typeof(Object));
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        }
-
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             string dir = Path.Combine(Root, path);
@@ -67,8 +62,6 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static bool IsArt(Type type)
         {
@@ -115,7 +108,7 @@ namespace UnityEngine
             else if (ext == ".prefab")
                 asset = PrefabReader.Read(File.ReadAllLines(file), name);
             else if (ext == ".mat")
-                asset = new Material((Shader)null) { name = name };
+                asset = new Material { name = name };
             else if (ext == ".png" || ext == ".jpg")
                 asset = new Texture2D(2, 2) { name = name };
             else
@@ -136,6 +129,5 @@ namespace UnityEngine
         public readonly string text;
         public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 }

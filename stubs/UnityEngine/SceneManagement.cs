@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -26,11 +25,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             _pending = sceneName;
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            LoadScene(sceneName);
         }
 
         /// <summary>Progress climbs over a few frames and stops at 0.9 while activation is held.</summary>

@@ -31,11 +31,7 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 lossyScale { get { return _localScale; } }
 
         public Transform parent { get { return _parent; } set { SetParent(value); } }
 
@@ -117,11 +113,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public bool IsChildOf(Transform other)
         {
             for (Transform t = this; t != null; t = t._parent)
@@ -133,26 +124,6 @@ namespace UnityEngine
         {
             Vector3 dir = worldPosition - position;
             if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += translation;
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            _localRotation = _localRotation * Quaternion.Euler(eulers);
         }
 
         /// <summary>Enumerates the children live, by index, as Unity does.</summary>
@@ -174,9 +145,6 @@ namespace UnityEngine
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Vector2 anchorMin = Vector2.zero;
-        public Vector2 anchorMax = Vector2.one;
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect { get { return new Rect(-_sizeDelta.x * pivot.x, -_sizeDelta.y * pivot.y, _sizeDelta.x, _sizeDelta.y); } }
     }
 }
