@@ -40,13 +40,16 @@ public static class EventController
     }
 
     /// <summary>
-    /// The previous owner is told what it lost.
+    /// The previous owner is told what it lost, by the town's or the place's title.
     /// </summary>
     public static void OnOwnerShipChanged(OwnedObjectController obj, PlayerController oldOwner, PlayerController newOwner)
     {
         if (oldOwner && newOwner)
         {
-            oldOwner.AddNews(newOwner.name + " took " + obj.name + ".", newOwner, obj.transform);
+            TownController town = obj as TownController;
+            PlaceInfo info = obj.GetComponent<PlaceInfo>();
+            string what = town != null ? town.GetName() : info != null ? info._title : obj.name;
+            oldOwner.AddNews(newOwner.name + " took " + what + ".", newOwner, obj.transform);
         }
     }
 

@@ -233,7 +233,7 @@ public class TownTests : GameTest
         Computer.GetArmies()[0].SetField(Hex(1, 1).gameObject);
         Run("frames 1");
         Assert.Equal(Computer, Town(1, 1).GetOwner());
-        Assert.Contains("/title: 电脑玩家 I. took", Screen());
+        Assert.Contains("/title: 电脑玩家 I. took " + Town(1, 1).GetName() + ".", Screen());
     }
 
     [Fact]
