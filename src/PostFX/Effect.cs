@@ -4,6 +4,7 @@ namespace PostFX
 {
 	/// <summary>
 	/// A full-screen effect on the camera (CameraController.AddEffect adds it); Destroy takes it off.
+	/// A plain stand-in for the renderer's post-processing: headless, it only marks the camera.
 	/// </summary>
 	public class Effect : MonoBehaviour
 	{
