@@ -1,6 +1,6 @@
-// A stand-in for Unity: Resources reads the Resources folder beside the game assembly. Text
-// files give TextAssets, .prefab text files give object trees (see PrefabReader), and art with
-// no file is a blank placeholder named after its path.
+// A stand-in for Unity: Resources reads the Resources folder beside the game assembly. XML
+// files give TextAssets, .mat files blank materials, .prefab text files object trees (see
+// PrefabReader), and art with no file is a blank placeholder named after its path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
-        static readonly string[] TextExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+        static readonly Dictionary<string, string> _files = new Dictionary<string, string>();
 
         /// <summary>The folder read; it lies beside the game's assembly in the program's output.</summary>
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -82,45 +82,35 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>The file at the path with whatever extension, found once.</summary>
         static string FindFile(string path)
         {
+            string file;
+            if (_files.TryGetValue(path, out file)) return file;
             string full = Path.Combine(Root, path);
             string dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir)) return null;
-            string fileName = Path.GetFileName(full);
-            foreach (string f in Directory.GetFiles(dir))
-            {
-                if (Path.GetFileNameWithoutExtension(f) == fileName) return f;
-            }
-            return null;
+            if (Directory.Exists(dir))
+                file = Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full));
+            _files[path] = file;
+            return file;
         }
 
         static Object LoadFile(string file, Type type)
         {
-            string ext = Path.GetExtension(file).ToLowerInvariant();
+            string ext = Path.GetExtension(file);
             string name = Path.GetFileNameWithoutExtension(file);
-            if (type == typeof(Sprite) && (ext == ".png" || ext == ".jpg")) return Placeholder(Strip(file), typeof(Sprite));
-            string key = file;
             Object asset;
-            if (_cache.TryGetValue(key, out asset)) return asset;
-            if (TextExtensions.Contains(ext))
+            if (_cache.TryGetValue(file, out asset)) return asset;
+            if (ext == ".xml")
                 asset = new TextAsset(File.ReadAllText(file)) { name = name };
             else if (ext == ".prefab")
                 asset = PrefabReader.Read(File.ReadAllLines(file), name);
             else if (ext == ".mat")
                 asset = new Material { name = name };
-            else if (ext == ".png" || ext == ".jpg")
-                asset = new Texture2D(2, 2) { name = name };
             else
                 return null;
-            _cache[key] = asset;
+            _cache[file] = asset;
             return asset;
-        }
-
-        static string Strip(string file)
-        {
-            string rel = Path.GetRelativePath(Root, file).Replace('\\', '/');
-            return rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
         }
     }
 
