@@ -164,14 +164,23 @@ public class GameObjectController : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes the attributes name, x, y and rotation; subclasses open the element and add theirs.
+    /// Writes the attributes name, x, y and rotation (in whole degrees); subclasses open the element
+    /// and add theirs.
     /// </summary>
     public virtual void Serialize(XmlWriter writer)
     {
         writer.WriteAttributeString("name", name);
         writer.WriteAttributeString("x", (Hex ? Hex.GetX() : -1).ToString());
         writer.WriteAttributeString("y", (Hex ? Hex.GetY() : -1).ToString());
-        writer.WriteAttributeString("rotation", transform.localRotation.eulerAngles.y.ToString());
+        writer.WriteAttributeString("rotation", Mathf.Round(Facing().eulerAngles.y).ToString());
+    }
+
+    /// <summary>
+    /// The turn that "rotation" keeps: the object's own.
+    /// </summary>
+    protected virtual Quaternion Facing()
+    {
+        return transform.localRotation;
     }
 
     /// <summary>

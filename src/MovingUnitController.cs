@@ -11,6 +11,14 @@ public class MovingUnitController : TargetController
 	/// </summary>
 	public Path SelectedPath { get; set; }
 
+	/// <summary>
+	/// A unit turns its model, so its model's turn is the one saved.
+	/// </summary>
+	protected override Quaternion Facing()
+	{
+		return _model ? _model.transform.localRotation : transform.localRotation;
+	}
+
 	public virtual Ability MainAttackAbility
 	{
 		get { return null; }

@@ -62,6 +62,7 @@ public class SaveTests : GameTest
         Assert.Equal(new[] { "Independents", "Alice", "电脑玩家 I." }, root.SelectNodes("players/player/@name").Cast<XmlNode>().Select(n => n.Value));
         Assert.All(root.SelectNodes("players/player").Cast<XmlNode>(), p => Assert.Equal((1, 1), (p.SelectNodes("army").Count, p.SelectNodes("town").Count)));
         Assert.Equal("500", root.SelectSingleNode("players/player[@name='Alice']/@gold").Value);
+        Assert.Equal("180", root.SelectSingleNode("players/player[3]/army/@rotation").Value);
         Assert.Equal(120, root.SelectNodes("map/grid/hexagon").Count);
         Assert.Equal(7, root.SelectNodes("map/places/place").Count);
         Assert.Equal(1, root.SelectNodes("map/paths/path").Count);
