@@ -50,7 +50,7 @@ public static class MeshFactory
 	}
 
 	/// <summary>
-	/// A flat strip along the outer sides of all hexes within distance of (x, y), in map space.
+	/// A flat strip along the outer sides of the map's hexes within distance of (x, y), in map space.
 	/// </summary>
 	public static Mesh CreateHexRing(MapController map, int x, int y, int distance)
 	{
@@ -58,31 +58,28 @@ public static class MeshFactory
 		List<Vector2> uv = new List<Vector2>();
 		List<int> triangles = new List<int>();
 		int3 center = MapController.OffsetToCube(x, y);
-		for (int dx = -distance; dx <= distance; ++dx)
+		map.ForHexesAround(map.GetHex(x, y), distance, (HexagonController hex) =>
 		{
-			for (int dy = Mathf.Max(-distance, -dx - distance); dy <= Mathf.Min(distance, -dx + distance); ++dy)
+			Vector2 middle = map.GetHexagonPosition(hex.GetX(), hex.GetY());
+			for (int side = 0; side < 6; ++side)
 			{
-				int2 hex = MapController.CubeToOffset(center + new int3(dx, dy, -dx - dy));
-				Vector2 middle = map.GetHexagonPosition(hex.x, hex.y);
-				for (int side = 0; side < 6; ++side)
+				int2 next = HexagonController.FindNeighbour(hex.GetX(), hex.GetY(), side);
+				if (MapController.FlyDistance(center, MapController.OffsetToCube(next.x, next.y)) <= distance)
 				{
-					int2 next = HexagonController.FindNeighbour(hex.x, hex.y, side);
-					if (MapController.FlyDistance(center, MapController.OffsetToCube(next.x, next.y)) <= distance)
-					{
-						continue;
-					}
-					Vector2 a = map.GetHexagonVertexPosition(hex.x, hex.y, side);
-					Vector2 b = map.GetHexagonVertexPosition(hex.x, hex.y, (side + 1) % 6);
-					int first = vertices.Count;
-					foreach (Vector2 p in new Vector2[] { a, b, a + (middle - a).normalized * RingWidth, b + (middle - b).normalized * RingWidth })
-					{
-						vertices.Add(new Vector3(p.x, RingHeight, p.y));
-					}
-					uv.AddRange(new Vector2[] { new Vector2(0, 1), new Vector2(1, 1), new Vector2(0, 0), new Vector2(1, 0) });
-					triangles.AddRange(new int[] { first, first + 1, first + 2, first + 1, first + 3, first + 2 });
+					continue;
 				}
+				Vector2 a = map.GetHexagonVertexPosition(hex.GetX(), hex.GetY(), side);
+				Vector2 b = map.GetHexagonVertexPosition(hex.GetX(), hex.GetY(), (side + 1) % 6);
+				int first = vertices.Count;
+				foreach (Vector2 p in new Vector2[] { a, b, a + (middle - a).normalized * RingWidth, b + (middle - b).normalized * RingWidth })
+				{
+					vertices.Add(new Vector3(p.x, RingHeight, p.y));
+				}
+				uv.AddRange(new Vector2[] { new Vector2(0, 1), new Vector2(1, 1), new Vector2(0, 0), new Vector2(1, 0) });
+				triangles.AddRange(new int[] { first, first + 1, first + 2, first + 1, first + 3, first + 2 });
 			}
-		}
+			return true;
+		});
 		return CreateMesh(vertices, uv, triangles);
 	}
 
