@@ -1,17 +1,21 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// World-map titles for resources gained or spent, e.g. "+50 gold" or "+15 gold per day".
+/// World-map messages for resources gained or spent, e.g. "+50 gold", or "+15 gold" with "每天"
+/// when daily: the resources panel makes them, and they go after a title's lifetime.
 /// </summary>
 public static class WorldTitleManager
 {
 	public static void CreateResourceMessage(ResourceType type, int value, bool isDaily)
 	{
-		if (value == 0)
+		ResourcesPanel panel = Object.FindObjectOfType<ResourcesPanel>();
+		if (value == 0 || panel == null)
 		{
 			return;
 		}
-		string text = (value > 0 ? "+" : "") + value + " " + type.ToString().ToLower() + (isDaily ? " per day" : "");
-		TitleManager.CreateTitle(text, type == ResourceType.GOLD ? Color.yellow : Color.blue, null);
+		GameObject message = panel.CreateIncomeMessage(type, value, isDaily);
+		message.GetComponent<Text>().text = (value > 0 ? "+" : "") + value + " " + type.ToString().ToLower();
+		Object.Destroy(message, TitleManager.LifeTime);
 	}
 }

@@ -237,7 +237,7 @@ public class ArmyTests : GameTest
         StartGame();
         Run("hex 2 2");
         Move(3, 1);
-        Assert.Contains("Canvas/title: +500 gold", Screen());
+        Assert.Contains("goldMessages/messagePrefab: +500 gold\n", Screen());
         Assert.Equal(1000, Alice().GetGold());
         Assert.False(Hex(3, 1).BasedBy);
 
@@ -268,7 +268,7 @@ public class ArmyTests : GameTest
         Assert.Equal(Alice(), Hex(4, 3).BasedBy.GetComponent<MineController>().GetOwner());
         Put(1, 6);
         Move(0, 6);
-        Assert.Contains("Canvas/title: +22 gold per day", Screen());
+        Assert.Contains("goldMessages/messagePrefab: +22 gold\nCanvas/worldUI/resourcesPanel/goldMessages/messagePrefab/textAday: 每天", Screen());
         Assert.False(Hex(11, 2).IsVisible(Alice()));
         Put(4, 2);
         Move(5, 2);
