@@ -92,8 +92,9 @@ public class BattleUIController : GameUIController
 
 	static bool HasLivingUnits (PlayerController player)
 	{
-		foreach (BattleUnitController unit in GetUnits (player)) {
-			if (!unit.IsDead () && !unit.ExcludeFromWinCheck ()) {
+		foreach (Transform child in player._battleUnits) {
+			BattleUnitController unit = child.GetComponent<BattleUnitController> ();
+			if (unit != null && !unit.IsDead () && !unit.ExcludeFromWinCheck ()) {
 				return true;
 			}
 		}
@@ -185,11 +186,11 @@ public class BattleUIController : GameUIController
 			unit.EndTurn ();
 		}
 
-		int next = (_combatants.IndexOf (CurrentPlayer ()) + 1) % _combatants.Count;
-		if (next == 0) {
+		PlayerController next = NextPlayer ();
+		if (next == _combatants [0]) {
 			NewRound ();
 		}
-		NewTurn (_combatants [next]);
+		NewTurn (next);
 	}
 
 	/// <summary>
@@ -208,13 +209,11 @@ public class BattleUIController : GameUIController
 	public override void NewTurn (PlayerController player)
 	{
 		base.NewTurn (player);
-		player.ResetCastedThisTurn ();
 		player.NewBattleTurn ();
 		foreach (BattleUnitController unit in GetUnits (player)) {
 			unit.OnNewTurn ();
 		}
 
-		SelectUnit (null);
 		if (player.IsHuman ()) {
 			ShowUserInterface ();
 		} else {
@@ -234,14 +233,6 @@ public class BattleUIController : GameUIController
 		_resourcesPanel.Hide ();
 		_unitPanel.Hide ();
 		_spellBook.Hide ();
-	}
-
-	// Clicks on the field are ignored during the computer's turn.
-	protected override void Click (HexagonController hex)
-	{
-		if (CurrentPlayer ().IsHuman ()) {
-			base.Click (hex);
-		}
 	}
 
 	// A long press on a battle unit shows its hint.
