@@ -261,7 +261,13 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	public ArmyController GetHeroArmy() {
-		return GetArmies().Find(army => army.HasHero());
+		foreach (Transform child in _armies) {
+			ArmyController army = child.GetComponent<ArmyController>();
+			if (army && army.HasHero()) {
+				return army;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>
@@ -409,7 +415,7 @@ public class PlayerController : MonoBehaviour {
 		_battleUnits = UnityHelper.CreateObject(transform, "battleUnits").transform;
 		_fortification = UnityHelper.CreateObject(transform, "fortification").transform;
 
-		_type = (PlayerType)Enum.Parse(typeof(PlayerType), XmlHelper.GetAttr(node, "playerType", "Computer"), true);
+		_type = XmlHelper.GetAttr(node, "playerType", "Computer").ToEnum<PlayerType>(true);
 		_faction = new Faction(XmlHelper.GetAttr(node, "faction"));
 		_colorIndex = XmlHelper.GetAttrInt(node, "color", _colorIndex);
 		CreateFlagTexture();
@@ -429,12 +435,11 @@ public class PlayerController : MonoBehaviour {
 				hero.Deserialize(child);
 				_heroesToRaise.Add(hero);
 			} else if (child.Name == "owned") {
-				int2 coords = XmlHelper.GetCoordinates(child).Value;
-				foreach (Transform resource in map.GetResources()) {
-					OwnedObjectController owned = resource.GetComponent<OwnedObjectController>();
-					if (owned && owned.Hex && owned.Hex.GetX() == coords.x && owned.Hex.GetY() == coords.y) {
-						owned.SetOwner(this);
-					}
+				// Mines and places stand on their hexes as the hexes' base.
+				HexagonController hex = map.GetHex(XmlHelper.GetCoordinates(child).Value);
+				OwnedObjectController owned = hex ? hex.BasedBy as OwnedObjectController : null;
+				if (owned) {
+					owned.SetOwner(this);
 				}
 			}
 		}
