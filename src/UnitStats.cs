@@ -219,11 +219,7 @@ public class UnitStats : IPassiveSource {
 	}
 
 	public int GetMaxLives() {
-		int res = _maxLives;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.Lives;
-		}
-		return res;
+		return _maxLives + Sum(passive => passive.Lives);
 	}
 
 	public int GetTotalLives() {
@@ -296,11 +292,7 @@ public class UnitStats : IPassiveSource {
 	}
 
 	public int GetMaxMoves() {
-		int res = _maxMoves;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.Moves;
-		}
-		return res;
+		return _maxMoves + Sum(passive => passive.Moves);
 	}
 
 	public void Exhaust(int movePoints) {
@@ -316,11 +308,7 @@ public class UnitStats : IPassiveSource {
 	}
 
 	public int GetMaxMana() {
-		int res = _maxMana;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.Mana;
-		}
-		return res;
+		return _maxMana + Sum(passive => passive.Mana);
 	}
 
 	public void DecreaseMana(int value) {
@@ -334,49 +322,40 @@ public class UnitStats : IPassiveSource {
 	// Battle stats -----------------------------
 
 	public int GetMaxActionPoints() {
-		int res = _actionPoints;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.ActionPoints;
-		}
-		return res;
+		return _actionPoints + Sum(passive => passive.ActionPoints);
 	}
 
 	public int Defense() {
-		int res = _defense;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.Defense;
-		}
-		return res;
+		return _defense + Sum(passive => passive.Defense);
 	}
 
 	public int Resistence() {
-		int res = _resistence;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.Resistence;
-		}
-		return res;
+		return _resistence + Sum(passive => passive.Resistence);
 	}
 
 	public int MeeleAttack() {
-		int res = _meeleAttack;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.MeeleAttack;
-		}
-		return res;
+		return _meeleAttack + Sum(passive => passive.MeeleAttack);
 	}
 
 	public int RangedAttack() {
-		int res = _rangedAttack;
-		foreach (PassiveAbility passive in _passives) {
-			res += passive.RangedAttack;
-		}
-		return res;
+		return _rangedAttack + Sum(passive => passive.RangedAttack);
 	}
 
 	public float BlockChance() {
 		float res = _blockChance;
 		foreach (PassiveAbility passive in _passives) {
 			res += passive.BlockChance;
+		}
+		return res;
+	}
+
+	/// <summary>
+	/// What the passives add to a stat.
+	/// </summary>
+	int Sum(System.Func<PassiveAbility, int> bonus) {
+		int res = 0;
+		foreach (PassiveAbility passive in _passives) {
+			res += bonus(passive);
 		}
 		return res;
 	}
