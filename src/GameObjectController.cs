@@ -146,11 +146,16 @@ public class GameObjectController : MonoBehaviour
     }
 
     /// <summary>
-    /// A multi-hex object seen on one of its hexes is seen on all of them.
+    /// A multi-hex object seen on one of its hexes is seen on all of them; a single hex has been
+    /// set by its caller.
     /// </summary>
     public void SetVisibility(PlayerController player, bool visible, bool update)
     {
         GameObjectController master = Master();
+        if (master._proxies.Count == 0)
+        {
+            return;
+        }
         List<HexagonController> hexes = master._proxies.ConvertAll(proxy => proxy.Hex);
         hexes.Add(master.Hex);
         foreach (HexagonController h in hexes)
