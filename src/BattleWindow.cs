@@ -59,7 +59,6 @@ public class BattleWindow : ModalWindow
 		Close();
 		WorldUIController.AutoResolveBattle(_attackers, _defenders);
 		_game.OnBattleEnd(_attackers, _defenders);
-		_game._ui.GetComponent<WorldUIController>().Refresh();
 	}
 
 	public void OnRetreat()
