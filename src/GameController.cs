@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using UnityEngine;
@@ -54,13 +55,19 @@ public class GameController : MonoBehaviour
 		}
 		_worldUI.OnNewGame ();
 		_worldUI.SetRound (1);
+		_worldUI.NewTurn (GetPlayers ().Find (player => player.IsInGame ()));
+	}
+
+	/// <summary>
+	/// The players in sibling order of the Players object.
+	/// </summary>
+	public List<PlayerController> GetPlayers ()
+	{
+		List<PlayerController> players = new List<PlayerController> ();
 		foreach (Transform child in Players.transform) {
-			PlayerController player = child.GetComponent<PlayerController> ();
-			if (!player.IsIndependents () && !player.IsDefeated ()) {
-				_worldUI.NewTurn (player);
-				return;
-			}
+			players.Add (child.GetComponent<PlayerController> ());
 		}
+		return players;
 	}
 
 	/// <summary>
@@ -110,13 +117,7 @@ public class GameController : MonoBehaviour
 
 	public PlayerController GetIndependents ()
 	{
-		foreach (Transform child in Players.transform) {
-			PlayerController player = child.GetComponent<PlayerController> ();
-			if (player.IsIndependents ()) {
-				return player;
-			}
-		}
-		return null;
+		return GetPlayers ().Find (player => player.IsIndependents ());
 	}
 
 	/// <summary>
@@ -188,20 +189,12 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public void CheckVictory ()
 	{
-		PlayerController last = null;
-		int count = 0;
-		foreach (Transform child in Players.transform) {
-			PlayerController player = child.GetComponent<PlayerController> ();
-			if (!player.IsIndependents () && !player.IsDefeated ()) {
-				last = player;
-				++count;
-			}
-		}
-		if (_gameOver || count != 1) {
+		List<PlayerController> left = GetPlayers ().FindAll (player => player.IsInGame ());
+		if (_gameOver || left.Count != 1) {
 			return;
 		}
 		_gameOver = true;
-		Modals.Open (VictoryWindow.Create (last, delegate () {
+		Modals.Open (VictoryWindow.Create (left [0], delegate () {
 			SceneManager.LoadScene ("mainMenu");
 		}));
 	}
@@ -218,8 +211,7 @@ public class GameController : MonoBehaviour
 			writer.WriteAttributeString ("round", _worldUI.GetRound ().ToString ());
 			writer.WriteAttributeString ("currentPlayer", _worldUI.CurrentPlayer ().GetIndex ().ToString ());
 			writer.WriteStartElement ("players");
-			foreach (Transform child in Players.transform) {
-				PlayerController player = child.GetComponent<PlayerController> ();
+			foreach (PlayerController player in GetPlayers ()) {
 				writer.WriteStartElement ("player");
 				player.Serialize (writer);
 				foreach (ArmyController army in player.GetArmies ()) {

@@ -45,18 +45,6 @@ public class GameUIController : MonoBehaviour, IResolutionHandler
 		return _roundNumber;
 	}
 
-	/// <summary>
-	/// The players in sibling order of the Players object.
-	/// </summary>
-	protected List<PlayerController> GetPlayers ()
-	{
-		List<PlayerController> players = new List<PlayerController> ();
-		foreach (Transform child in _game.Players.transform) {
-			players.Add (child.GetComponent<PlayerController> ());
-		}
-		return players;
-	}
-
 	public virtual void Activate ()
 	{
 		gameObject.SetActive (true);
@@ -84,14 +72,14 @@ public class GameUIController : MonoBehaviour, IResolutionHandler
 	/// </summary>
 	public virtual void EndTurn ()
 	{
-		List<PlayerController> players = GetPlayers ();
+		List<PlayerController> players = _game.GetPlayers ();
 		int index = players.IndexOf (_currentPlayer);
 		for (int step = 1; step <= players.Count; ++step) {
 			if (index + step == players.Count) {
 				NewRound ();
 			}
 			PlayerController player = players [(index + step) % players.Count];
-			if (!player.IsIndependents () && !player.IsDefeated ()) {
+			if (player.IsInGame ()) {
 				NewTurn (player);
 				return;
 			}

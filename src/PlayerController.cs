@@ -282,6 +282,13 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// A player who takes turns: not the independents, not defeated.
+	/// </summary>
+	public bool IsInGame() {
+		return !IsIndependents() && !IsDefeated();
+	}
+
+	/// <summary>
 	/// Called when an army of this player is destroyed or one of its towns is taken.
 	/// </summary>
 	public void OnChangeOwnership() {

@@ -40,7 +40,7 @@ public abstract class GameTest : IDisposable
 
     protected static PlayerController[] Players()
     {
-        return Find<GameController>("arena").Players.GetComponentsInChildren<PlayerController>();
+        return Find<GameController>("arena").GetPlayers().ToArray();
     }
 
     protected static WorldHexagonController Hex(int x, int y)
