@@ -367,6 +367,7 @@ public class WorldUIController : GameUIController
 	{
 		base.HideUserInterface ();
 		_directions.Hide ();
+		_townPanel.Hide ();
 		_kingdomPanel.gameObject.SetActive (false);
 	}
 
@@ -504,6 +505,9 @@ public class WorldUIController : GameUIController
 
 	protected override void ClickLong (GameObjectController gOC)
 	{
+		// Hexes hidden from the current player ignore long presses too, as in Click.
+		if (!gOC.Hex.GetComponent<WorldHexagonController>().IsVisible (CurrentPlayer()) && !_game._debugMode)
+			return;
 		ArmyController selectedArmy = _selectedUnit ? _selectedUnit.GetComponent<ArmyController> () : null;
 		ArmyController army = null; 
 		TownController town = gOC.GetComponent<TownController> ();

@@ -42,10 +42,10 @@ namespace MainMenu
 
         void Update()
         {
-            // Single player keeps the Next button state set elsewhere; multiplayer needs two or
-            // more humans.
+            // Single player can always start; multiplayer needs two or more humans.
             if (_gameType == GameType.Singleplayer)
             {
+                _nextButton.interactable = true;
                 return;
             }
 

@@ -103,6 +103,13 @@ public class MainMenuTests : GameTest
         Run("drag " + Rows + "Row1/playerDemoItemPrefab " + Rows + "Row2");
         Assert.Contains("Row1/playerDemoItemPrefab [button] 电脑玩家 Undead", Screen());
         Assert.Contains("Row2/playerDemoItemPrefab [button] 玩家 I. Elves", Screen());
+
+        // Single player afterwards can start again.
+        Run("click " + Pages + "SetupScenarioPage/Back");
+        Run("click " + Pages + "SelectScenarioPage/Back");
+        Run("click " + Pages + "NewGamePage/Buttons/Singleplayer");
+        Run("click " + Pages + "SelectScenarioPage/nextButton");
+        Assert.True(Find<Button>(Pages + "SetupScenarioPage/nextButton").interactable);
     }
 
     [Fact]

@@ -169,8 +169,8 @@ public class TownTests : GameTest
         Assert.Contains("resourcesPanel/gold: 440\n", Screen());
         Assert.Equal(2, garrison.GetMainUnit().GetCount());
 
-        Run("hex 1 1");
         EndTurn();
+        Assert.DoesNotContain("townPanel", Screen());
         Run("hex 1 1");
         Run("hex 1 1");
         Assert.Contains(Panel + "units/unitPrefab [button] Elf archer 30 2/2", Screen());

@@ -82,7 +82,10 @@ public class WorldTests : GameTest
         StartGame();
         Assert.False(Hex(9, 7).IsVisible(Players()[1]));
         Run("hex 9 7");
-        Assert.DoesNotContain("armyPropertyWindowPrefab", Screen());
+        Run("hex 9 7 1");
+        Assert.DoesNotContain("Canvas/Modals/", Screen());
+        Run("hex 5 8 1");
+        Assert.DoesNotContain("Canvas/Modals/", Screen());
         Run("hex 4 6");
         Assert.Contains("armyPropertyWindowPrefab/mainText: Independents", Screen());
         Run("click Canvas/Modals/armyPropertyWindowPrefab/closeButton");
