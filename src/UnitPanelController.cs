@@ -85,6 +85,11 @@ public class UnitPanelController : PanelController {
 		foreach (Transform child in _abilities) {
 			Destroy(child.gameObject);
 		}
+		foreach (var ability in unit.Abilities) {
+			if (ability.VisibleInGui()) {
+				UnitAbilityItem.Create(this, ui, ability, _abilities);
+			}
+		}
 
 		// The cancel button shows only for a human player's own unit during that player's turn.
 		var isMine = _unit.GetOwner() == ui.CurrentPlayer() &&
@@ -132,6 +137,7 @@ public class UnitPanelController : PanelController {
 		var magicAbility = ability as MagicAbility;
 
 		_ui.OnSelectAbility(ability, _unit.gameObject);
+		SelectAbility(ability);
 	}
 
 	public void SelectAbility(Ability ability) {

@@ -391,6 +391,12 @@ public class UnitStats : IPassiveSource {
 		}
 	}
 
+	public List<UnitAbility> Abilities {
+		get {
+			return _abilities;
+		}
+	}
+
 	public AttackAbility GetMeeleAttackAbility() {
 		return _abilities.Find(a => a is MeeleAttackAbility) as AttackAbility;
 	}

@@ -96,6 +96,10 @@ public class UnitStatsWindow : CallbackWindow {
     void SetArtifacts(HeroStats hero)
     {
         Transform slots = _artifacts.Find("slots");
+        // Cleared first, as in SetAbilities.
+        foreach (Transform child in slots) {
+            UnityHelper.DestroyChildren(child);
+        }
         var artifacts = hero.GetArtifacts();
         // At most four artifact slots are filled, stopping at the first missing artifact.
         for (int i = 0; i < 4; i++) {

@@ -105,7 +105,9 @@ namespace ArmyPanel
 			// does not repeat.
 			if( _pointerPressedTime > 0 && Time.time > _pointerPressedTime + 0.3f )
 			{
-				_adapter.OnLongClick( this );
+				// Items made without an adapter (army property and battle windows) have no long click.
+				if( _adapter != null )
+					_adapter.OnLongClick( this );
 				_pointerPressedTime = -1;
 			}
 		}

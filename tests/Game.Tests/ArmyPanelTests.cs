@@ -49,6 +49,7 @@ public class ArmyPanelTests : GameTest
     {
         SelectArmy();
         Run("hex 4 6 1");
+        Run("hold Canvas/Modals/armyPropertyWindowPrefab/units/slot2/unitPrefab 1");
         Run("tap Canvas/Modals/armyPropertyWindowPrefab/units/slot2/unitPrefab");
         string w = "Canvas/Modals/unitStatsWindowPrefab";
         string screen = Screen();
@@ -85,6 +86,10 @@ public class ArmyPanelTests : GameTest
         Assert.Contains(Stats + "bars/experience/valueMax: /100\n", screen);
         Assert.Contains(Stats + "artifacts/slots/0/artifactItemPrefab [button]", screen);
         Assert.Contains("(level 2)", screen);
+        Run("hold " + Slot + "2/unitPrefab 1");
+        Assert.Equal(1, Host.Find(Stats + "artifacts/slots/0").transform.childCount);
+        Run("tap " + Slot + "3/unitPrefab");
+        Assert.DoesNotContain(Stats + "bars/experience", Screen());
         Run("click " + Panel + "statsBlocker");
         Assert.DoesNotContain("armyStats", Screen());
     }

@@ -266,6 +266,7 @@ public class BattleTests : GameTest
         // Still selected, the archer shoots at them in range, past the swordsman.
         Put(skeletons, 5, 7);
         Put(Unit(1, 2), 5, 4);
+        Run("tap " + Battle + "unitPanel/abilities/#0");
         Run("hex 5 7");
         Run("hex 5 7");
         Run("frames 60");
