@@ -405,7 +405,6 @@ public class BattleTests : GameTest
         AttackTheComputer(7);
         Run("click " + Window + "battleButton");
         Learn("Bless");
-        Player(2).AddSpell(ConfigStatsProvider.GetSpell("Magic Arrow"));
         Order(5, 2, 5, 4);
         Cast("Bless", 5, 4);
         Assert.Equal(2, Unit(1, 0).Moves);
