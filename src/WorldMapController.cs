@@ -125,9 +125,10 @@ public class WorldMapController : MapController
         }
 
         WorldHexagonController whc = hexagonObject.GetComponent<WorldHexagonController>();
-        // Geometry is rebuilt only for painted tiles; neighbours just outside the brush keep stale
-        // shores.
-        this.ForHexesAround<WorldHexagonController>(whc, brushSize, (hex) => { hex.SetType(type); hex.UpdateGeometry(); return false; });
+        // All types are set before any geometry is rebuilt, and the ring just outside the brush is
+        // rebuilt too, as its shores face the painted tiles.
+        this.ForHexesAround<WorldHexagonController>(whc, brushSize, (hex) => { hex.SetType(type); return false; });
+        this.ForHexesAround<WorldHexagonController>(whc, brushSize + 1, (hex) => { hex.UpdateGeometry(); return false; });
     }
 
     public void AddResource(GameObjectController resource)

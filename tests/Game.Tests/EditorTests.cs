@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using MapEditor;
 using UnityEngine;
@@ -22,21 +23,37 @@ public class EditorTests : GameTest
         return string.Concat(EditorExample.Hexes().Select(h => (int)h.GetTerrainType()));
     }
 
+    /// <summary>Asserts that each hex's shore sides are those of the map written to XML and read back.</summary>
+    static void AssertShoresAsReadBack()
+    {
+        System.Func<string> shores = () => string.Join(" ", EditorExample.Hexes().Select(h => h._shore.mesh ? string.Concat(h._shore.mesh.vertices) : ""));
+        string painted = shores();
+        EditorExample.Load(EditorExample.Save());
+        Assert.Equal(painted, shores());
+    }
+
     [Fact]
     public void PaintingSetsTheHexesWithinTheBrushOfTheNearestHex()
     {
         Assert.All(EditorExample.Hexes(), h => Assert.Equal(TerrainType.WATER, h.GetTerrainType()));
+        // A shore piece of one triangle, so that each side drawn can be told.
+        Mesh side = new Mesh { vertices = new[] { Vector3.zero, Vector3.forward, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+        EditorExample.World._shores = new List<Mesh> { side, side };
         EditorExample.Paint(TerrainType.GRASS, 1, Tile(3, 2).transform.position + new Vector3(0.3f, 0f, 0.2f));
         Assert.All(EditorExample.Hexes(), h =>
         {
             bool inBrush = MapController.FlyDistance(h, Tile(3, 2)) <= 1;
             Assert.Equal(inBrush ? TerrainType.GRASS : TerrainType.WATER, h.GetTerrainType());
-            Assert.Equal(inBrush, h._shore.mesh != null);
         });
+        AssertShoresAsReadBack();
 
         string types = Types();
         EditorExample.Paint(TerrainType.SNOW, 2, new Vector3(50f, 0f, 50f));
         Assert.Equal(types, Types());
+
+        // A lake in the island: the grass around it gets shores facing it.
+        EditorExample.Paint(TerrainType.WATER, 0, Tile(3, 2).transform.position);
+        AssertShoresAsReadBack();
     }
 
     [Fact]
