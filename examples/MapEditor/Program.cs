@@ -87,7 +87,7 @@ editor:
     public static string Paint(TerrainType type, int brush, Vector3 position)
     {
         World.PaintTerrain(type, brush, position);
-        return string.Format("painted {0}, brush {1}, at {2}: {3}; shores on {4} hexes",
+        return string.Format("painted {0}, brush {1}, at {2}: {3}; geometry built on {4} hexes",
             type, brush, position, Terrains(), Hexes().Count(h => h._shore.mesh != null));
     }
 
