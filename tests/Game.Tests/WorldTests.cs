@@ -82,6 +82,7 @@ public class WorldTests : GameTest
         StartGame();
         Assert.False(Hex(9, 7).IsVisible(Players()[1]));
         Run("hex 9 7");
+        Assert.DoesNotContain("Canvas/Modals/", Screen());
         Run("hex 9 7 1");
         Assert.DoesNotContain("Canvas/Modals/", Screen());
         Run("hex 5 8 1");
