@@ -302,18 +302,18 @@ public class ArmyController : MovingUnitController
     return mainUnit != null ? mainUnit._desc : null;
   }
   /// <summary>
-  /// Slots are tried centre first. A matching type earlier in this order merges into that stack;
-  /// the model is refreshed only when a new slot is filled. If nothing fits, the unit is dropped.
+  /// Slots are tried centre first. A matching type anywhere merges into that stack; otherwise the
+  /// first empty slot takes it, and the model is refreshed. If nothing fits, the unit is dropped.
   /// </summary>
   public void AddUnit(UnitStats unitDesc) {
     List<int> indexes = new List<int>() { 2, 3, 1, 4, 0, 5 };
     foreach (int i in indexes) {
-      if (_units[i] == null) {         // empty slot found
+      if (_units[i] == null && !_units.Exists(u => u != null && UnitStats.EqualType(unitDesc, u._desc))) {         // empty slot found
         _units[i] = new ArmyUnit(unitDesc, true);
         UpdateModel();
         break;
       }
-      if (UnitStats.EqualType(unitDesc, _units[i]._desc)) {
+      if (_units[i] != null && UnitStats.EqualType(unitDesc, _units[i]._desc)) {
         _units[i]._desc.AddUnit(unitDesc);
         break;
       }
@@ -322,7 +322,7 @@ public class ArmyController : MovingUnitController
   }
   /// <summary>
   /// Moves count units from one slot to another. A new target stack is created with count 1, so one
-  /// less is added afterwards; a target ending at zero is emptied.
+  /// less is added afterwards; a source or target ending at zero is emptied.
   /// </summary>
   public void SplitUnits(int from, int to, int count) {
     if (count == 0) {
@@ -333,6 +333,9 @@ public class ArmyController : MovingUnitController
       return;
     }
     unit._desc._count -= count;
+    if (unit._desc._count == 0) {
+      RemoveUnit(from);
+    }
     if (_units[to] == null) {
       UnitStats desc = UnitStats.Create(unit._desc.UnitFaction, unit._desc.Name, 1);
       _units[to] = new ArmyUnit(desc, true);

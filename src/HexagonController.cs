@@ -211,11 +211,11 @@ public class HexagonController : MonoBehaviour {
 		foreach (Transform child in _enviromnent) {
 			writer.WriteStartElement("environment");
 			writer.WriteAttributeString("name", child.name);
-			// Vectors are written with their default string form and read back with
+			// Vectors are written in full ("R") precision and read back with
 			// XmlHelper.GetAttrVector3.
-			writer.WriteAttributeString("position", child.transform.localPosition + "");
+			writer.WriteAttributeString("position", child.transform.localPosition.ToString("R"));
 			writer.WriteAttributeString("rotation", child.localRotation.eulerAngles.y + "");
-			writer.WriteAttributeString("scale", child.localScale + "");
+			writer.WriteAttributeString("scale", child.localScale.ToString("R"));
 			writer.WriteEndElement();
 		}
 	}

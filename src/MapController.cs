@@ -428,8 +428,8 @@ public class MapController : MonoBehaviour {
             currStats.closed = true;
         }
         List<GameObject> path = new List<GameObject>();
-        // Walks predecessors back to the start and excludes it. The start's fromVertex is null,
-        // which also ends the loop.
+        // Walks predecessors back to the start and keeps it, as FindPathLine does: a hex never
+        // equals the start's GameObject, and the start's null fromVertex ends the loop.
         while (curr != null && curr != start.gameObject) {
             path.Add(curr.gameObject);
             curr = proc[curr.GetX(), curr.GetY()].fromVertex;

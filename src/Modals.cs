@@ -132,15 +132,22 @@ public class Modals : MonoBehaviour, IResolutionHandler
       Modals instance = GetInstance();
 
       // Walk in reverse and destroy every child that can be found.
-      // indx == 0 is the inputblocker. Leave her alone!
-      for (int indx = instance.transform.childCount - 1; indx >= 1; indx--)
+      // The inputblocker stands below the topmost modal. Leave her alone!
+      for (int indx = instance.transform.childCount - 1; indx >= 0; indx--)
       {
          Transform modal = instance.transform.GetChild(indx);
+         if (modal.gameObject == instance._inputBlocker)
+         {
+            continue;
+         }
          // Detached first so childCount drops at once, since Destroy only takes effect at the end
          // of the frame.
          modal.SetParent(null);
          GameObject.Destroy(modal.gameObject);
       }
+
+      // No modal is left to block input.
+      UpdateChanges();
    }
 
    /// <summary>

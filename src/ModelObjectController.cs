@@ -21,9 +21,9 @@ public class ModelObjectController : OwnedObjectController
 
 	public void SetModel(GameObject model)
 	{
-		// An identity-less zero quaternion is the fallback when no previous model existed; facing
-		// only carries over on replacement.
-		Quaternion oldRotation = new Quaternion();
+		// No turn is the fallback when no previous model existed; facing only carries over on
+		// replacement.
+		Quaternion oldRotation = Quaternion.identity;
 		if (_model)
 		{
 			oldRotation = _model.transform.localRotation;

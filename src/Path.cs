@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Ordered list of hex objects; index 0 is the first step after the start hex, since the A* result
-/// never includes the start itself.
+/// Ordered list of hex objects; index 0 is the start hex, since both the A* result and the line
+/// include the start itself.
 /// </summary>
 public class Path {
 

@@ -44,8 +44,11 @@ public class TreeController : EnvironmentController
     {
       return ("marschTree" + index.ToString() + "Prefab");
     }
+    if (_name == Type.DECIDOUS)
+    {
+      return ("decidousTree" + index.ToString() + "Prefab");
+    }
 
-    // Decidous has no prefab name, so Randomize would try to load a null name.
     return(null);
   }
 

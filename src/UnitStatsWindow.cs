@@ -52,6 +52,14 @@ public class UnitStatsWindow : CallbackWindow {
         return ui;
     }
 
+    void OnDestroy()
+    {
+        // The bars' own material copies go with the window.
+        foreach (UIStats bar in _bars) {
+            Destroy(bar._bar.material);
+        }
+    }
+
     private void SetAbilities(UnitStats unit)
     {
         int i = 0;

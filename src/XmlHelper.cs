@@ -24,7 +24,7 @@ public class XmlHelper
 		XmlNode docNode = document.DocumentElement;
 		
 		//Одна нода проппускает себя и ищет дальше. (ищет звезду и возлда все ноды с ее тегом).
-		XmlNode node = (pathToNode != string.Empty) ? docNode.SelectSingleNode (pathToNode) : docNode;
+		XmlNode node = (pathToNode != string.Empty && docNode != null) ? docNode.SelectSingleNode (pathToNode) : docNode;
 		return node;
 	}
 
@@ -148,6 +148,10 @@ public class XmlHelper
 
 	public static void SetAttr (XmlNode node, string attrName, string value)
 	{
+		// A missing attribute is added first.
+		if (node.Attributes[attrName] == null) {
+			node.Attributes.Append (node.OwnerDocument.CreateAttribute (attrName));
+		}
         ((node.Attributes[attrName])).Value = value;
     }
 }

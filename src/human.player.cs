@@ -48,19 +48,17 @@ public class HumanPlayer : PlayerController {
 	void Announce(CallbackWindow window) {
 		_announcingEvent = true;
 		window.gameObject.SetActive(true);
-		// Closing the window carries on with the queues.
-		window.SetCallback(delegate { Announce(); });
+		// Closing the window lets the next event show and carries on with the queues.
+		window.SetCallback(delegate { _announcingEvent = false; Announce(); });
 		Modals.Open(window);
 	}
 
 	/// <summary>
-	/// Shows at most one event and one news item per call. The rest follow through the timed call
-	/// and the window callbacks.
+	/// Shows at most one event and one news item per call, an event only while none is open. The
+	/// rest follow through the timed call and the window callbacks.
 	/// </summary>
 	public void Announce() {
-		_announcingEvent = false;
-
-		if (_events.Count > 0) {
+		if (_events.Count > 0 && !_announcingEvent) {
 			Announce(_events.Dequeue());
 		}
 		if (_news.Count > 0) {

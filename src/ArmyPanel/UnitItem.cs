@@ -32,7 +32,7 @@ namespace ArmyPanel
 			// Materials are copied per item so greying one unit does not tint every item sharing
 			// the shared material.
 			item._icon.material = new Material( item._icon.material );
-			item._backgroundMaterial = new Material( shield.material );
+			item._backgroundMaterial = shield.material = new Material( shield.material );
 			item._unit = unit;
 			item._adapter = adapter;
 			item._enableActivation = enableActivation;
@@ -42,6 +42,13 @@ namespace ArmyPanel
 		}
 
 		public ArmyController.ArmyUnit GetUnit() { return _unit; }
+
+		private void OnDestroy()
+		{
+			// The item's own material copies go with it.
+			Destroy( _icon.material );
+			Destroy( _backgroundMaterial );
+		}
 
 		public override void OnBeginDrag( PointerEventData eventData )
 		{

@@ -110,6 +110,11 @@ namespace UnityEngine
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
         }
+
+        public string ToString(string format)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:" + format + "}, {1:" + format + "}, {2:" + format + "})", x, y, z);
+        }
     }
 
     public struct Quaternion

@@ -113,7 +113,7 @@ public class ArmyTests : GameTest
     }
 
     [Fact]
-    public void AnArmyWithTooManyKindsCantBeJoined()
+    public void AnArmyWithTooManyKindsCantBeJoinedAndAKindItHasMergesBeforeANewOneTakesASlot()
     {
         StartGame();
         ArmyController full = NewArmy(2, 3, SixKinds);
@@ -121,6 +121,13 @@ public class ArmyTests : GameTest
         Move(2, 3);
         Assert.Contains("Canvas/title: Armies cannot be joined, there are too many units.", Screen());
         Assert.Equal(("2,2", 6, 2), (At(Army()), full.GetUnitsCount(), Alice().GetArmies().Count));
+
+        // One free slot, the first tried, and archers in the last: the archers come first.
+        full.RemoveUnit(2);
+        full.SetUnit(new ArmyController.ArmyUnit(UnitStats.Create("elves", "Archer", 1), true), 5);
+        Run("tap Canvas/worldUI/armyPanel/adapter/slot3/unitPrefab");
+        Move(2, 3);
+        Assert.Equal((9, "Ranger", 6), (full.GetUnit(5).GetCount(), full.GetUnit(2).Name, full.GetUnitsCount()));
     }
 
     [Fact]

@@ -124,6 +124,14 @@ public class BattleTests : GameTest
         Assert.Empty(Player(0).GetArmies());
         Assert.All(Army(1).GetUnits().Where(u => u != null), u => Assert.False(u._desc.IsDead()));
         Assert.Equal(4, Army(1).GetUnit(1).GetCount());
+
+        // The next level's window waits for this one, also when news passes meanwhile.
+        hero.AddExperience(160, Player(1));
+        Player(1).AddNews("news", Player(1));
+        Run("frames 5");
+        Assert.Single(Screen().Split('\n'), l => l.Contains("levelUpWindowPrefab/text"));
+        Run("click Canvas/Modals/levelUpWindowPrefab/continueButton");
+        Assert.Contains("levelUpWindowPrefab/text: Level 3", Screen());
     }
 
     [Fact]

@@ -85,7 +85,7 @@ public class EditorTests : GameTest
     public void ASavedMapReadsBackToTheSameHexes()
     {
         EditorExample.Paint(TerrainType.GRASS, 1, Tile(3, 2).transform.position);
-        EditorExample.PlaceEnvironment("rock", 3, 2, 130f);
+        EditorExample.PlaceEnvironment("rock", 3, 2, 130f).transform.localScale = new Vector3(1.234f, 0.875f, 1.234f);
         EditorExample.AddPlace("wellPrefab", 2, 2);
         EditorExample.AddResource("goldPrefab", 4, 2);
         EditorExample.AddRoad(2, 1, 3, 3);
@@ -100,6 +100,7 @@ public class EditorTests : GameTest
             + "rock under environment on (3,2), turned 120", EditorExample.Load(xml));
         Assert.Equal(types, Types());
         Assert.Equal(xml, EditorExample.Save());
+        Assert.Equal(new Vector3(1.234f, 0.875f, 1.234f), Tile(3, 2).GetEnvironment().GetChild(0).localScale);
     }
 
     [Fact]
