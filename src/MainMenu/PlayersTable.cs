@@ -74,9 +74,8 @@ namespace MainMenu
         {
             if (bonus == StartBonus.Random)
             {
-                // Picks any StartBonus value, Random included, because the range covers every
-                // name.
-                bonus = (StartBonus)UnityEngine.Random.Range(0, System.Enum.GetNames(typeof (StartBonus)).Length);
+                // Picks any StartBonus value but Random, the first name.
+                bonus = (StartBonus)UnityEngine.Random.Range(1, System.Enum.GetNames(typeof (StartBonus)).Length);
             }
 
             XmlDocument doc = player.OwnerDocument;
@@ -253,8 +252,8 @@ namespace MainMenu
         {
             foreach (Transform t in transform)
             {
-                // Range with ints excludes the upper bound, so the last index is never drawn.
-                t.SetSiblingIndex(UnityEngine.Random.Range(0, transform.childCount - 1));
+                // Range with ints excludes the upper bound, so every index up to the last is drawn.
+                t.SetSiblingIndex(UnityEngine.Random.Range(0, transform.childCount));
             }
 
             for (int i = transform.childCount - 1; i >= 0; --i)

@@ -570,10 +570,21 @@ public class TownController : OwnedObjectController
   {
     _faction = GetOwner()._faction;
     // Production is rebuilt from the new faction's unit list at full production, so saved
-    // production counts are lost.
+    // production counts are lost; the production the upgrades built so far add is applied again.
     _units.Clear();
 
     LoadProductedUnits();
+
+    for (int status = 1; status <= (int)_status; status++)
+    {
+      foreach (var e in TownStatsProvider.GetStatus(status)._upgradeEffects)
+      {
+        if (e._name == "IncreaseProduction")
+        {
+          _units.ForEach(unit => unit.IncreaseProduction(e._value));
+        }
+      }
+    }
 
     UpdateModel();
   }

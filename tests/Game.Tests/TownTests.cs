@@ -119,8 +119,9 @@ public class TownTests : GameTest
         Run("hex 1 1");
         Computer.GetArmies()[0].SetField(Hex(6, 9).gameObject);
         Alice.GetArmies()[0].SetField(Hex(10, 8).gameObject);
+        Town(10, 8).Upgrade();
         Run("hex 10 8");
-        Assert.Contains(Panel + "units/unitPrefab [button] Skeleton archer", Screen());
+        Assert.Contains(Panel + "units/unitPrefab [button] Skeleton archer 25 3/3", Screen());
         Run("click " + Panel + "migrate/button");
         string screen = Screen();
         Assert.Contains(" to Elves", screen);
@@ -148,7 +149,8 @@ public class TownTests : GameTest
         Run("hex 10 8");
         Run("hex 10 8");
         screen = Screen();
-        Assert.Contains(Panel + "units/unitPrefab [button] Elf archer 30 2/2", screen);
+        // The town's upgrade still adds to the production of its new units.
+        Assert.Contains(Panel + "units/unitPrefab [button] Elf archer 30 3/3", screen);
         Assert.DoesNotContain(Panel + "migrate", screen);
     }
 
