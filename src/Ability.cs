@@ -54,14 +54,14 @@ public class Ability  {
     }
 
     /// <summary>
-    /// A null obj reaches GetComponent on the empty-field path.
+    /// A null obj fits nothing.
     /// </summary>
     public bool FitsSelection (GameObject obj, GameUIController ui) {
         SelectionFlag flag = GetSelectionFlag();
         OwnedObjectController owned = obj ? obj.GetComponent<OwnedObjectController>() : null;
         // Owned objects are judged by ownership flags; anything else counts only if it is a hex
         // and the flag allows empty fields.
-        HexagonController hex = owned ? owned.Hex : obj.GetComponent<HexagonController>();
+        HexagonController hex = owned ? owned.Hex : (obj ? obj.GetComponent<HexagonController>() : null);
 
         if (owned) {
             if (owned.GetComponent<TownController>() != null && !SelectionFlagMethods.Contains(flag, SelectionFlag.Town)) {

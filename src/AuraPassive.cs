@@ -81,7 +81,7 @@ public class AuraPassive : PassiveAbility
 			}
 
 			// Check chances
-			if (UnityEngine.Random.Range(0, 100) > _percentage)
+			if (UnityEngine.Random.Range(0, 100) >= _percentage)
 			{
 				return false;
 			}

@@ -61,7 +61,7 @@ public class ElectricAuraPassive : AuraPassive
 			}
 			
 			// Check chances
-			if (UnityEngine.Random.Range(0, 100) > _percentage)
+			if (UnityEngine.Random.Range(0, 100) >= _percentage)
 			{
 				return false;
 			}

@@ -30,9 +30,10 @@ public class LifeStealPassive : PassiveAbility
 	// Overriden
 	public override void OnHit(BattleUnitController attacker, BattleUnitController target, int damage, DamageType damageType)
 	{
-		// No heal for zero damage or a zero percentage.
+		// No heal for zero damage or a zero percentage, but the base still runs.
 		if (damage < 1 || _percentage < 1)
 		{
+			base.OnHit(attacker, target, damage, damageType);
 			return;
 		}
 		// Rounded up, e.g. 7 damage at 30 percent heals 3.

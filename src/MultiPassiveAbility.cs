@@ -82,6 +82,7 @@ public class HeroStats : UnitStats {
 	protected HeroStats(UnitStats unit) : base(unit) {
 		HeroStats hero = unit as HeroStats;
 		_experience = hero._experience;
+		_artifacts = new List<Artifact>(hero._artifacts);
 		// Level bonuses are shared by reference between clones and are not copied.
 		_levelBonuses = hero._levelBonuses;
 	}
@@ -127,10 +128,11 @@ public class HeroStats : UnitStats {
 	}
 
 	/// <summary>
-	/// Only the artifact's child passives are removed; the artifact passive and its list entry
-	/// stay.
+	/// Undoes AddArtifact: the list entry, the artifact passive and its child passives go.
 	/// </summary>
 	public void RemoveArtifact(Artifact artifact) {
+		_artifacts.Remove(artifact);
+		PassiveRemove(artifact);
 		var disableAtpassives = artifact.GetPassives();
         foreach (var passive in disableAtpassives) {
 			PassiveRemove(passive);

@@ -139,8 +139,8 @@ public class OnDamagePassive : DeepCopyPassive
 			return false;
 		}
 		
-		// Uses <= unlike the auras, so 0 still succeeds one time in a hundred.
-		return UnityEngine.Random.Range(0, 100) <= _percentage;
+		// A draw of 0 to 99 below the percentage: 0 never succeeds, 100 always does.
+		return UnityEngine.Random.Range(0, 100) < _percentage;
 	}
 	
 	protected virtual void OnSuccess(BattleUnitController self, BattleUnitController enemy, int damage)

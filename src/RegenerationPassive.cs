@@ -12,13 +12,13 @@ public class RegenerationPassive : PassiveAbility {
 
     /// <summary>
     /// Heals only a living, wounded unit; the amount scales with level, so level 2 restores 6 lives
-    /// while the message still says 3.
+    /// and the message says 6.
     /// </summary>
     public override void OnNewRound (BattleUnitController unit) {
         base.OnNewRound(unit);
 
         if (unit.IsDead() == false && unit.GetLives() < unit.GetMaxLives()) {
-            TitleManager.CreateMessage(unit._stats.Title + " regenerate " + _livesPerRound + " lives.",
+            TitleManager.CreateMessage(unit._stats.Title + " regenerate " + _livesPerRound * unit._stats.Level + " lives.",
                 unit.GetOwner(), null);
             unit.Heal(_livesPerRound * unit._stats.Level);
 
