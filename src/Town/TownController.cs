@@ -581,7 +581,10 @@ public class TownController : OwnedObjectController
       {
         if (e._name == "IncreaseProduction")
         {
-          _units.ForEach(unit => unit.IncreaseProduction(e._value));
+          foreach (Town.Unit unit in _units)
+          {
+            unit.IncreaseProduction(e._value);
+          }
         }
       }
     }
