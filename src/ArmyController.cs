@@ -45,7 +45,7 @@ public class ArmyController : MovingUnitController
   }
 
   /// <summary>
-  /// A hero counts only while not dead; the experience split in AddExperince relies on this.
+  /// A hero counts only while not dead; the experience split in AddExperience relies on this.
   /// </summary>
   bool IsValidHero(ArmyUnit unit) {
     return unit != null && !unit._desc.IsDead() && unit._desc.GetUnitType() == UnitStats.Type.HERO;
@@ -54,7 +54,7 @@ public class ArmyController : MovingUnitController
   /// Experience is divided evenly by integer division, so 10 among 3 heroes gives 3 each and the
   /// remainder is lost; an army with no living hero divides by zero.
   /// </summary>
-  public void AddExperince(int amount) {
+  public void AddExperience(int amount) {
     int nUnits = 0;
     foreach (ArmyUnit unit in _units) {
       if (IsValidHero(unit)) {
@@ -95,7 +95,7 @@ public class ArmyController : MovingUnitController
     }
     return strength;
   }
-  public int GetExperinceForAllUnits() {
+  public int GetExperienceForAllUnits() {
     int exp = 0;
     foreach (ArmyUnit unit in _units) {
       if (unit != null && unit._desc != null) {

@@ -163,13 +163,13 @@ public class GameController : MonoBehaviour
 			ArmyController loser = winner == attackers ? defenders : attackers;
 			Reward reward = loser.GetReward ();
 			bool hasHero = winner.GetUnitsCount (unit => unit._desc.GetUnitType () == UnitStats.Type.HERO && !unit._desc.IsDead ()) > 0;
-			int experience = hasHero ? loser.GetExperinceForAllUnits () : 0;
+			int experience = hasHero ? loser.GetExperienceForAllUnits () : 0;
 			winner.AddReward (reward);
 			if (winner.GetOwner ().IsHuman ()) {
 				Modals.Open (RewardModal.Create (reward, experience));
 			}
 			if (hasHero) {
-				winner.AddExperince (experience);
+				winner.AddExperience (experience);
 			}
 		}
 
