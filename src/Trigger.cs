@@ -34,7 +34,7 @@ public class Trigger
   /// <summary>
   /// All trigges are non-repetetive with such method
   /// </summary>
-  public bool IsRepetetive
+  public bool IsRepetitive
   {
     get
     {

@@ -229,7 +229,7 @@ public class WorldMapController : MapController
             {
                 trigger.Execute(Game);
 
-                if (!trigger.IsRepetetive)
+                if (!trigger.IsRepetitive)
                 {
                     // Removing inside foreach is done only right before return, so enumeration
                     // does not resume after the change.
