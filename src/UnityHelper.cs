@@ -79,7 +79,7 @@ public static class UnityHelper
 	}
 
 	/// <summary>
-	/// Flags are bit masks: SetFlag and ClearFLag set and clear the mask's bits, HasFlag tells
+	/// Flags are bit masks: SetFlag and ClearFlag set and clear the mask's bits, HasFlag tells
 	/// whether any of them is set.
 	/// </summary>
 	public static void SetFlag(ref int flags, byte mask)
@@ -87,7 +87,7 @@ public static class UnityHelper
 		flags |= mask;
 	}
 
-	public static void ClearFLag(ref int flags, byte mask)
+	public static void ClearFlag(ref int flags, byte mask)
 	{
 		flags &= ~mask;
 	}

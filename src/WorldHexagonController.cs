@@ -265,7 +265,7 @@ public class WorldHexagonController : HexagonController
         }
         else
         {
-            UnityHelper.ClearFLag(ref this._visibility, bit);
+            UnityHelper.ClearFlag(ref this._visibility, bit);
         }
 
         if (update)
