@@ -14,7 +14,7 @@ public class HexagonController : MonoBehaviour {
 
 	protected int _altitudeLevel;
 	public int _gridPositionX, _gridPositionY;
-	public Transform _enviromnent;
+	public Transform _environment;
 	public GameObjectController _occupiedBy;
 	protected GameObjectController _basedBy;
 
@@ -52,7 +52,7 @@ public class HexagonController : MonoBehaviour {
 	}
 
 	public virtual void Awake() {
-		_enviromnent = transform.Find("environment");
+		_environment = transform.Find("environment");
 	}
 
 	public virtual Vector3 GetPosition() {
@@ -72,7 +72,7 @@ public class HexagonController : MonoBehaviour {
 			return BasedBy.Blocks(this);
 		}
 
-		foreach (Transform environment in _enviromnent) {
+		foreach (Transform environment in _environment) {
 			var comp = environment.GetComponent<EnvironmentController>();
 			if (comp && comp.IsObstacle()) {
 				return true;
@@ -86,7 +86,7 @@ public class HexagonController : MonoBehaviour {
 			return BasedBy.BlocksRanged(this);
 		}
 
-		foreach (Transform environment in _enviromnent) {
+		foreach (Transform environment in _environment) {
 			var comp = environment.GetComponent<EnvironmentController>();
 			if (comp && comp.BlocksRangedAttacks()) {
 				return true;
@@ -138,11 +138,11 @@ public class HexagonController : MonoBehaviour {
 	}
 
 	public Transform GetEnvironment() {
-		return _enviromnent;
+		return _environment;
 	}
 
 	public void AddEnvironment(GameObject environment, bool keepWorldPosition = true) {
-		environment.transform.SetParent(_enviromnent, keepWorldPosition);
+		environment.transform.SetParent(_environment, keepWorldPosition);
 
 		var script = environment.GetComponent<GameObjectController>();
 		if (script != null) {
@@ -208,7 +208,7 @@ public class HexagonController : MonoBehaviour {
 		writer.WriteAttributeString("x", _gridPositionX + "");
 		writer.WriteAttributeString("y", _gridPositionY + "");
 
-		foreach (Transform child in _enviromnent) {
+		foreach (Transform child in _environment) {
 			writer.WriteStartElement("environment");
 			writer.WriteAttributeString("name", child.name);
 			// Vectors are written in full ("R") precision and read back with
