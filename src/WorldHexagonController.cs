@@ -24,7 +24,7 @@ public class WorldHexagonController : HexagonController
 
     public Transform _paths;
     public GameObject _terrain;
-    public MeshFilter _terranShore;
+    public MeshFilter _terrainShore;
     public MeshFilter _shore;
     public MeshFilter _domain;
     public WorldMapController _worldMap;
@@ -159,7 +159,7 @@ public class WorldHexagonController : HexagonController
         // Picks one of the first two shore meshes at random; _shores needs at least two entries.
         int rand = UnityEngine.Random.Range(0, 2);
         this._shore.mesh = MeshFactory.GetRoundMesh(this._worldMap._shores[rand], shoreFlags);
-        this._terranShore.mesh = MeshFactory.GetRoundMesh(this._worldMap._grassShore, grassShoreFlags);
+        this._terrainShore.mesh = MeshFactory.GetRoundMesh(this._worldMap._grassShore, grassShoreFlags);
     }
 
     public override Vector3 GetPosition()
