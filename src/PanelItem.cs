@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class PanelItem : MonoBehaviour {
-    public Transform _resoures;
+    public Transform _resources;
 
     /// <summary>
     /// Only gold is shown, and only when positive; a zero cost adds no entry.
@@ -10,7 +10,7 @@ public class PanelItem : MonoBehaviour {
     protected void SetResources(Town.Item item, string color = null)
     {
         if (item._gold > 0) {
-            PanelItemResource.Create(_resoures, "gold", item._gold, color);
+            PanelItemResource.Create(_resources, "gold", item._gold, color);
         }
     }
 }
