@@ -34,7 +34,7 @@ public class PanelItemResource : MonoBehaviour {
     /// Flashes this entry only when it holds the named resource and its value exceeds the amount
     /// available.
     /// </summary>
-    public void InsufficienceResource(string name, int value)
+    public void InsufficientResource(string name, int value)
     {
         if (_name != name || _value <= value) {
             return;

@@ -38,7 +38,7 @@ public class ShipyardWindow : ModalWindow
          foreach (Transform resourcePanel in _resources)
          {
             PanelItemResource resource = resourcePanel.GetComponent<PanelItemResource>();
-            resource.InsufficienceResource("gold", _visitor.GetGold());
+            resource.InsufficientResource("gold", _visitor.GetGold());
          }
          return;
       }
