@@ -519,7 +519,7 @@ public class ArmyController : MovingUnitController
   public override bool SetField(GameObject hexagon, bool ignoreMovingOn = false) {
     WorldHexagonController oldHex = Hex ? Hex.GetComponent<WorldHexagonController>() : null;
     WorldHexagonController hex = hexagon ? hexagon.GetComponent<WorldHexagonController>() : null;
-    GameObjectController occupay = hex ? hex.OccupiedBy : null;
+    GameObjectController occupant = hex ? hex.OccupiedBy : null;
     bool res = base.SetField(hexagon, ignoreMovingOn);
 
     // Clearing the field skips visibility, domain and battle checks.
@@ -536,7 +536,7 @@ public class ArmyController : MovingUnitController
     }
     if (map.Game && GetOwner() != null) {
       WorldUIController worldUI = map.Game._ui.GetComponent<WorldUIController>();
-      ArmyController armyAtHex = occupay != null ? occupay.GetComponent<ArmyController>() : hex.GuardedBy;
+      ArmyController armyAtHex = occupant != null ? occupant.GetComponent<ArmyController>() : hex.GuardedBy;
       if (armyAtHex && armyAtHex.GetOwner() != GetOwner()) {
         worldUI.StopAction();
         worldUI.WantToBattle(this, armyAtHex, oldHex);

@@ -15,9 +15,9 @@ public class WorldMoveAbility : UnitAbility {
   public WorldHexagonController GetSelectionHex(GameObject selection) {
     WorldHexagonController hex = selection ? selection.GetComponent<WorldHexagonController>() : null;
     if (hex) {
-      GameObjectController occupay = hex.BasedBy;
-      if (occupay && occupay._blockedRedirect) {
-        hex = occupay.GetField().GetComponent<WorldHexagonController>();
+      GameObjectController basedBy = hex.BasedBy;
+      if (basedBy && basedBy._blockedRedirect) {
+        hex = basedBy.GetField().GetComponent<WorldHexagonController>();
       }
     }
     return hex;
