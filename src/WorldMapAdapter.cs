@@ -35,10 +35,10 @@ public class WorldMapAdapter
     private static string GetRandomHero(Faction faction)
     {
         // Prefers heroes not yet placed; once the pool is empty heroes may repeat.
-        List<string> ununsedHeroes = _unusedHeroes[(int)faction.Get()];
-        if (ununsedHeroes.Count > 0)
+        List<string> unusedHeroes = _unusedHeroes[(int)faction.Get()];
+        if (unusedHeroes.Count > 0)
         {
-            return ununsedHeroes[Random.Range(0, ununsedHeroes.Count)];
+            return unusedHeroes[Random.Range(0, unusedHeroes.Count)];
         }
         else
         {
