@@ -618,8 +618,8 @@ public class ArmyController : MovingUnitController
     return other;
   }
   public override bool CanBeJoinedBy(GameObjectController obj) {
-    ArmyController si = obj != null ? obj.GetComponent<ArmyController>() : null;
-    return si != null && si.GetOwner() == GetOwner() && CanAbsorb(si);
+    ArmyController army = obj != null ? obj.GetComponent<ArmyController>() : null;
+    return army != null && army.GetOwner() == GetOwner() && CanAbsorb(army);
   }
   public bool HasUnit(string unitName) {
     return _units.Exists(unit => unit != null && unit._desc != null && unit._desc.Name == unitName);

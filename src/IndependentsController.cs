@@ -55,8 +55,8 @@ public class IndependentsController : PlayerController {
 
 	bool IsInsideCastle(GameUIController ui, TargetController unit) {
 		// The castle is taken as everything within 8 hexes of tile (7,19).
-		var good = ui._playground.GetHex(7, 19);
-		return good != null && MapController.FlyDistance(good, unit.Hex) <= 8;
+		var castle = ui._playground.GetHex(7, 19);
+		return castle != null && MapController.FlyDistance(castle, unit.Hex) <= 8;
 	}
 
 	Path FindPath(GameUIController ui, TargetController tgt, BattleUnitController unit, Path.PathType type) {

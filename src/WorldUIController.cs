@@ -622,15 +622,15 @@ public class WorldUIController : GameUIController
 
     private static string GetUnits(ArmyController army)
     {
-        string arc = string.Empty;
+        string names = string.Empty;
         for (int i = 0; i < ArmyController.MaxUnitCount; ++i)
         {
             UnitStats unit = army.GetUnit(i);
             if (unit == null)
                 continue;
-            arc += unit.Name;
+            names += unit.Name;
         }
-        return arc;
+        return names;
     }
 
     /// <summary>
