@@ -63,10 +63,10 @@ public class Trigger
       return(false);
     }
 
-    OwnedObjectController owner = hex.OccupiedBy != null ? hex.OccupiedBy.GetComponent<OwnedObjectController>() : null;
+    OwnedObjectController owned = hex.OccupiedBy != null ? hex.OccupiedBy.GetComponent<OwnedObjectController>() : null;
 
     // The owner's object name must equal the player attribute.
-    return(owner != null ? owner.GetOwner().name == _playerToActivate : false);
+    return(owned != null ? owned.GetOwner().name == _playerToActivate : false);
   }
 
   public void Execute(GameController game)
@@ -79,13 +79,13 @@ public class Trigger
       GameObject go = UnityHelper.CreatePrefab(prefabName);
 
       GameObjectController goc = go.GetComponent<GameObjectController>();
-      OwnedObjectController owner = go.GetComponent<OwnedObjectController>();
+      OwnedObjectController owned = go.GetComponent<OwnedObjectController>();
 
       goc.Deserialize(_summonNode, game._ui._playground);
 
-      if (owner)
+      if (owned)
       {
-        owner.SetOwner(game.GetIndependents());
+        owned.SetOwner(game.GetIndependents());
       }
     }
   }
