@@ -37,13 +37,13 @@ namespace DragAndDrop
 
 	public class Item : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler
 	{
-		private CanvasGroup _canvasRenderer;
+		private CanvasGroup _canvasGroup;
 		private Slot        _slot;
 		private IRayCastTargets _targets;
 
 		public virtual void Awake()
 		{
-			_canvasRenderer = GetComponent<CanvasGroup>();
+			_canvasGroup = GetComponent<CanvasGroup>();
 		}
 
 		public Slot GetSlot() { return _slot; }
@@ -63,7 +63,7 @@ namespace DragAndDrop
 		{
 			// The dragged item stops blocking raycasts so the slot beneath the pointer receives
 			// OnDrop.
-			_canvasRenderer.blocksRaycasts = false;
+			_canvasGroup.blocksRaycasts = false;
 			// The source slot is taken when dragging starts, before any reparenting.
 			_slot = transform.parent.GetComponent<Slot>();
 			SetRaycastTargets( true );
@@ -94,7 +94,7 @@ namespace DragAndDrop
 			// Restores draw order first, then snaps the item back to its parent, which is the new
 			// slot after a drop.
 			_slot.ResetPosition();
-			_canvasRenderer.blocksRaycasts = true;
+			_canvasGroup.blocksRaycasts = true;
 			SetRaycastTargets( false );
 			transform.position = transform.parent.position;
 		}
