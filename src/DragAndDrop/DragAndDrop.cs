@@ -18,13 +18,13 @@ namespace DragAndDrop
 			item.transform.position = to.transform.position;
 		}
 
-		public virtual void SwapItems( Item item1, Slot transform1, Item item2, Slot transform2 )
+		public virtual void SwapItems( Item item1, Slot slot1, Item item2, Slot slot2 )
 		{
-			item1.transform.SetParent( transform2.transform );
-			item1.transform.position = transform2.transform.position;
+			item1.transform.SetParent( slot2.transform );
+			item1.transform.position = slot2.transform.position;
 
-			item2.transform.SetParent( transform1.transform );
-			item2.transform.position = transform1.transform.position;
+			item2.transform.SetParent( slot1.transform );
+			item2.transform.position = slot1.transform.position;
 		}
 
 		public void SetSlotsRaycastTargets( bool enabled )
