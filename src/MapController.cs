@@ -366,7 +366,7 @@ public class MapController : MonoBehaviour {
         arr.Add(start);
         // True when the unit cannot stop on the end hex. The path must then approach through a hex
         // where stopping is allowed.
-        bool canEnd = !end.CanEndOn(unit);
+        bool cannotEnd = !end.CanEndOn(unit);
         HexagonController curr = null;
         bool isFlying = unit != null && unit.GetMovementType() == UnitStats.Movement.FLYING;
         while (curr != end) {
@@ -403,7 +403,7 @@ public class MapController : MonoBehaviour {
                 if (neighbour != end && !neighbour.CanPassThrough(unit, allowCombat)) {
                     continue;
                 }
-                if (end == neighbour && curr != start && canEnd && !curr.CanEndOn(null)) { //Can probably instead end in neighbourhood if end.CanEndOn, but with correct distance and won't work with my functional approach
+                if (end == neighbour && curr != start && cannotEnd && !curr.CanEndOn(null)) { //Can probably instead end in neighbourhood if end.CanEndOn, but with correct distance and won't work with my functional approach
                     continue;
                 }
 
