@@ -278,9 +278,9 @@ public class WorldMapController : MapController
         {
             for (int j = 0; j < texture.height; j++)
             {
-                // Despite its name, true marks a tile that is land or water touching land; such
+                // True marks a tile that is land or water touching land; such
                 // tiles are drawn black, open water red.
-                bool isWater = false;
+                bool nearLand = false;
                 for (int atIndex = 0; atIndex < 6; ++atIndex)
                 {
                     WorldHexagonController cur = this._grid[i, j].GetComponent<WorldHexagonController>();
@@ -288,16 +288,16 @@ public class WorldMapController : MapController
 
                     if (!cur.IsWater())
                     {
-                        isWater = true;
+                        nearLand = true;
                     }
                     else if (at && !at.IsWater())
                     {
-                        isWater = true;
+                        nearLand = true;
                         break;
                     }
                 }
 
-                texture.SetPixel(i, j, isWater ? Color.black : Color.red);
+                texture.SetPixel(i, j, nearLand ? Color.black : Color.red);
             }
         }
 
