@@ -405,11 +405,11 @@ public class ArmyController : MovingUnitController
     return !_units.Exists(un => un != null && un._desc != null && un._desc.GetLives() > 0);
   }
   public int GetUpkeep() {
-    int Upkeep = 0;
+    int upkeep = 0;
     for (int i = 0; i < _units.Count; ++i) {
-      Upkeep += _units[i] != null ? _units[i]._desc.UpkeepPerUnit()*_units[i]._desc.GetCount() : 0;
+      upkeep += _units[i] != null ? _units[i]._desc.UpkeepPerUnit()*_units[i]._desc.GetCount() : 0;
     }
-    return Upkeep;
+    return upkeep;
   }
   public int GetIncome(ResourceType resource) {
     int income = 0;

@@ -671,9 +671,9 @@ public class WorldUIController : GameUIController
             // Reset each exchange, so the same player may cast again while mana lasts.
             aPlayer.ResetCastedThisTurn();
             // The last affordable damage spell in the list wins.
-            foreach (MagicAbility SpellA in aPlayer.GetSpells())
+            foreach (MagicAbility spellA in aPlayer.GetSpells())
             {
-                DamageSpellAbility tempSpell = SpellA as DamageSpellAbility;
+                DamageSpellAbility tempSpell = spellA as DamageSpellAbility;
                 if (tempSpell == null || !aPlayer.CanCastSpell(tempSpell.ManaCost))
                     continue;
                 spell = tempSpell;
