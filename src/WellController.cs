@@ -4,7 +4,7 @@ class WellController : UsablePlaceController
 {
   protected override void OnVisitEffect(ArmyController visitor)
   {
-    PlayerController owner = visitor.GetOwner() as PlayerController;
+    PlayerController owner = visitor.GetOwner();
 
     owner.AddNews("All your units have restored their movement in " + _info._title, owner);
     CreateEffect(visitor.transform, "shield", 3);

@@ -141,7 +141,7 @@ public class WorldMapAdapter
         if (factionAttr == "byPlayer")
         {
             // A player with no faction gets a random one for a "byPlayer" town.
-            string faction = (int)playerFaction.Get() == (int)Faction.Enum.NONE ? GetRandomFaction() : playerFaction.GetName();
+            string faction = playerFaction.Get() == Faction.Enum.NONE ? GetRandomFaction() : playerFaction.GetName();
             XmlHelper.SetAttr(townNode, "faction", faction);
         }
         else if (factionAttr == "random")

@@ -34,7 +34,7 @@ namespace ArmyPanel
 
 			// Fraction of moves left, scaled by _fillRatio so the bar can fill only part of the
 			// image. GetMaxMoves must not be zero.
-			float value = (float)_unit.GetMoves() / (float)_unit.GetMaxMoves();
+			float value = (float)_unit.GetMoves() / _unit.GetMaxMoves();
 			_image.fillAmount = _fillRatio * value;
 		}
 	}

@@ -83,7 +83,7 @@ namespace DragAndDrop
 
 			Vector3 dragDelta = eventData.position - eventData.pressPosition; // delta moved from pointer down
 			// The item follows the pointer offset from its slot, not the raw pointer position.
-			transform.position = (Vector3)_slot.transform.position + dragDelta;
+			transform.position = _slot.transform.position + dragDelta;
 		}
 
 		public virtual void OnEndDrag( PointerEventData eventData )
