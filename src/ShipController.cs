@@ -41,8 +41,7 @@ public class ShipController : GameObjectController
     public static ShipController Create(Transform parent)
     {
         GameObject o = UnityHelper.CreatePrefab("worldMap/resources/shipPrefab", parent);
-        ShipController ship = o.GetComponent<ShipController>();
-        return ship;
+        return o.GetComponent<ShipController>();
     }
 
     public override bool OnMovedOn(GameObjectController visitor)

@@ -29,8 +29,6 @@ public class UnitAdapter : MonoBehaviour {
     /// Destroy schedules its removal.
     /// </summary>
     private void CreateEffect (BattleUnitController unit, string effectName, Transform bodyPart) {
-        GameObject parent = unit.GetModel();
-
         FX.Effect effect = FX.Effect.Create(unit, effectName, "effect");
         effect.transform.SetParent(bodyPart);
         effect.transform.localPosition = Vector3.zero;
