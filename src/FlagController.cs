@@ -32,7 +32,7 @@ public class FlagController : MonoBehaviour
         MeshRenderer mesh = flag._flag.GetComponent<MeshRenderer>();
         // A per-flag copy of the material, so setting one owner's texture does not recolour every
         // flag.
-        flag._flagMaterial = flag._flagMaterial = new Material(mesh.material);
+        flag._flagMaterial = new Material(mesh.material);
         mesh.material = flag._flagMaterial;
 
         flag._army = parent.GetComponent<ArmyController>();
