@@ -281,7 +281,7 @@ public class WorldMapController : MapController
                 // True marks a tile that is land or water touching land; such
                 // tiles are drawn black, open water red.
                 bool nearLand = false;
-                for (int atIndex = 0; atIndex < 6; ++atIndex)
+                for (int atIndex = 0; atIndex < NumNeighbours; ++atIndex)
                 {
                     WorldHexagonController cur = this._grid[i, j].GetComponent<WorldHexagonController>();
                     WorldHexagonController at = this._grid[i, j].FindNeighbour(atIndex) as WorldHexagonController;
