@@ -45,7 +45,7 @@ public class ArmyController : MovingUnitController
   }
 
   /// <summary>
-  /// A hero counts only while not dead; the experience split in AddExperince relies on this.
+  /// A hero counts only while not dead; the experience split in AddExperience relies on this.
   /// </summary>
   bool IsValidHero(ArmyUnit unit) {
     return unit != null && !unit._desc.IsDead() && unit._desc.GetUnitType() == UnitStats.Type.HERO;
@@ -54,7 +54,7 @@ public class ArmyController : MovingUnitController
   /// Experience is divided evenly by integer division, so 10 among 3 heroes gives 3 each and the
   /// remainder is lost; an army with no living hero divides by zero.
   /// </summary>
-  public void AddExperince(int amount) {
+  public void AddExperience(int amount) {
     int nUnits = 0;
     foreach (ArmyUnit unit in _units) {
       if (IsValidHero(unit)) {
@@ -95,7 +95,7 @@ public class ArmyController : MovingUnitController
     }
     return strength;
   }
-  public int GetExperinceForAllUnits() {
+  public int GetExperienceForAllUnits() {
     int exp = 0;
     foreach (ArmyUnit unit in _units) {
       if (unit != null && unit._desc != null) {
@@ -405,11 +405,11 @@ public class ArmyController : MovingUnitController
     return !_units.Exists(un => un != null && un._desc != null && un._desc.GetLives() > 0);
   }
   public int GetUpkeep() {
-    int Upkeep = 0;
+    int upkeep = 0;
     for (int i = 0; i < _units.Count; ++i) {
-      Upkeep += _units[i] != null ? _units[i]._desc.UpkeepPerUnit()*_units[i]._desc.GetCount() : 0;
+      upkeep += _units[i] != null ? _units[i]._desc.UpkeepPerUnit()*_units[i]._desc.GetCount() : 0;
     }
-    return Upkeep;
+    return upkeep;
   }
   public int GetIncome(ResourceType resource) {
     int income = 0;
@@ -519,7 +519,7 @@ public class ArmyController : MovingUnitController
   public override bool SetField(GameObject hexagon, bool ignoreMovingOn = false) {
     WorldHexagonController oldHex = Hex ? Hex.GetComponent<WorldHexagonController>() : null;
     WorldHexagonController hex = hexagon ? hexagon.GetComponent<WorldHexagonController>() : null;
-    GameObjectController occupay = hex ? hex.OccupiedBy : null;
+    GameObjectController occupant = hex ? hex.OccupiedBy : null;
     bool res = base.SetField(hexagon, ignoreMovingOn);
 
     // Clearing the field skips visibility, domain and battle checks.
@@ -536,7 +536,7 @@ public class ArmyController : MovingUnitController
     }
     if (map.Game && GetOwner() != null) {
       WorldUIController worldUI = map.Game._ui.GetComponent<WorldUIController>();
-      ArmyController armyAtHex = occupay != null ? occupay.GetComponent<ArmyController>() : hex.GuardedBy;
+      ArmyController armyAtHex = occupant != null ? occupant.GetComponent<ArmyController>() : hex.GuardedBy;
       if (armyAtHex && armyAtHex.GetOwner() != GetOwner()) {
         worldUI.StopAction();
         worldUI.WantToBattle(this, armyAtHex, oldHex);
@@ -618,8 +618,8 @@ public class ArmyController : MovingUnitController
     return other;
   }
   public override bool CanBeJoinedBy(GameObjectController obj) {
-    ArmyController si = obj != null ? obj.GetComponent<ArmyController>() : null;
-    return si != null && si.GetOwner() == GetOwner() && CanAbsorb(si);
+    ArmyController army = obj != null ? obj.GetComponent<ArmyController>() : null;
+    return army != null && army.GetOwner() == GetOwner() && CanAbsorb(army);
   }
   public bool HasUnit(string unitName) {
     return _units.Exists(unit => unit != null && unit._desc != null && unit._desc.Name == unitName);

@@ -35,10 +35,10 @@ public class WorldMapAdapter
     private static string GetRandomHero(Faction faction)
     {
         // Prefers heroes not yet placed; once the pool is empty heroes may repeat.
-        List<string> ununsedHeroes = _unusedHeroes[(int)faction.Get()];
-        if (ununsedHeroes.Count > 0)
+        List<string> unusedHeroes = _unusedHeroes[(int)faction.Get()];
+        if (unusedHeroes.Count > 0)
         {
-            return ununsedHeroes[Random.Range(0, ununsedHeroes.Count)];
+            return unusedHeroes[Random.Range(0, unusedHeroes.Count)];
         }
         else
         {
@@ -141,7 +141,7 @@ public class WorldMapAdapter
         if (factionAttr == "byPlayer")
         {
             // A player with no faction gets a random one for a "byPlayer" town.
-            string faction = (int)playerFaction.Get() == (int)Faction.Enum.NONE ? GetRandomFaction() : playerFaction.GetName();
+            string faction = playerFaction.Get() == Faction.Enum.NONE ? GetRandomFaction() : playerFaction.GetName();
             XmlHelper.SetAttr(townNode, "faction", faction);
         }
         else if (factionAttr == "random")

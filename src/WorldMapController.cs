@@ -229,7 +229,7 @@ public class WorldMapController : MapController
             {
                 trigger.Execute(Game);
 
-                if (!trigger.IsRepetetive)
+                if (!trigger.IsRepetitive)
                 {
                     // Removing inside foreach is done only right before return, so enumeration
                     // does not resume after the change.
@@ -278,26 +278,26 @@ public class WorldMapController : MapController
         {
             for (int j = 0; j < texture.height; j++)
             {
-                // Despite its name, true marks a tile that is land or water touching land; such
+                // True marks a tile that is land or water touching land; such
                 // tiles are drawn black, open water red.
-                bool isWater = false;
-                for (int atIndex = 0; atIndex < 6; ++atIndex)
+                bool nearLand = false;
+                for (int atIndex = 0; atIndex < NumNeighbours; ++atIndex)
                 {
                     WorldHexagonController cur = this._grid[i, j].GetComponent<WorldHexagonController>();
                     WorldHexagonController at = this._grid[i, j].FindNeighbour(atIndex) as WorldHexagonController;
 
                     if (!cur.IsWater())
                     {
-                        isWater = true;
+                        nearLand = true;
                     }
                     else if (at && !at.IsWater())
                     {
-                        isWater = true;
+                        nearLand = true;
                         break;
                     }
                 }
 
-                texture.SetPixel(i, j, isWater ? Color.black : Color.red);
+                texture.SetPixel(i, j, nearLand ? Color.black : Color.red);
             }
         }
 

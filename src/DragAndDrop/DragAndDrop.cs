@@ -18,13 +18,13 @@ namespace DragAndDrop
 			item.transform.position = to.transform.position;
 		}
 
-		public virtual void SwapItems( Item item1, Slot transform1, Item item2, Slot transform2 )
+		public virtual void SwapItems( Item item1, Slot slot1, Item item2, Slot slot2 )
 		{
-			item1.transform.SetParent( transform2.transform );
-			item1.transform.position = transform2.transform.position;
+			item1.transform.SetParent( slot2.transform );
+			item1.transform.position = slot2.transform.position;
 
-			item2.transform.SetParent( transform1.transform );
-			item2.transform.position = transform1.transform.position;
+			item2.transform.SetParent( slot1.transform );
+			item2.transform.position = slot1.transform.position;
 		}
 
 		public void SetSlotsRaycastTargets( bool enabled )
@@ -37,13 +37,13 @@ namespace DragAndDrop
 
 	public class Item : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler
 	{
-		private CanvasGroup _canvasRenderer;
+		private CanvasGroup _canvasGroup;
 		private Slot        _slot;
 		private IRayCastTargets _targets;
 
 		public virtual void Awake()
 		{
-			_canvasRenderer = GetComponent<CanvasGroup>();
+			_canvasGroup = GetComponent<CanvasGroup>();
 		}
 
 		public Slot GetSlot() { return _slot; }
@@ -63,7 +63,7 @@ namespace DragAndDrop
 		{
 			// The dragged item stops blocking raycasts so the slot beneath the pointer receives
 			// OnDrop.
-			_canvasRenderer.blocksRaycasts = false;
+			_canvasGroup.blocksRaycasts = false;
 			// The source slot is taken when dragging starts, before any reparenting.
 			_slot = transform.parent.GetComponent<Slot>();
 			SetRaycastTargets( true );
@@ -83,7 +83,7 @@ namespace DragAndDrop
 
 			Vector3 dragDelta = eventData.position - eventData.pressPosition; // delta moved from pointer down
 			// The item follows the pointer offset from its slot, not the raw pointer position.
-			transform.position = (Vector3)_slot.transform.position + dragDelta;
+			transform.position = _slot.transform.position + dragDelta;
 		}
 
 		public virtual void OnEndDrag( PointerEventData eventData )
@@ -94,7 +94,7 @@ namespace DragAndDrop
 			// Restores draw order first, then snaps the item back to its parent, which is the new
 			// slot after a drop.
 			_slot.ResetPosition();
-			_canvasRenderer.blocksRaycasts = true;
+			_canvasGroup.blocksRaycasts = true;
 			SetRaycastTargets( false );
 			transform.position = transform.parent.position;
 		}
