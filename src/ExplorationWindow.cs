@@ -16,13 +16,13 @@ public class ExplorationWindow : ModalWindow
    {
       // Main text and info text both come from the place; exploring is deferred until the player
       // confirms.
-      ExplorationWindow newSpell = CreateModal<ExplorationWindow>("explorationWindowPrefab");
+      ExplorationWindow window = CreateModal<ExplorationWindow>("explorationWindowPrefab");
 
-      newSpell._place        = place;
-      newSpell._visitor      = visitor;
-      newSpell._mainText.text = place.GetMainText();
-      newSpell._text.text = place.GetInfoText();
-      return newSpell;
+      window._place        = place;
+      window._visitor      = visitor;
+      window._mainText.text = place.GetMainText();
+      window._text.text = place.GetInfoText();
+      return window;
    }
 
 

@@ -21,11 +21,11 @@ public class LoadingSceneWindow : ModalWindow
    public static LoadingSceneWindow Create(XmlNode sceneRootNode)
    {
       // Loaded directly rather than through CreateModal, so position and scale are not reset here.
-      LoadingSceneWindow newScene = UnityHelper.CreatePrefab("gui/modals/loadingSceneWindowPrefab", null).GetComponent<LoadingSceneWindow>();
-      newScene._mainText.text = "Loading game.";
-      newScene._sceneRootNode = sceneRootNode;
+      LoadingSceneWindow window = UnityHelper.CreatePrefab("gui/modals/loadingSceneWindowPrefab", null).GetComponent<LoadingSceneWindow>();
+      window._mainText.text = "Loading game.";
+      window._sceneRootNode = sceneRootNode;
 
-      return newScene;
+      return window;
    }
 
    //--------------------------------------------------------------------------------
