@@ -45,11 +45,11 @@ namespace MainMenu
 
         private class ItemsSorter : IComparer<Transform>
         {
-            TableItemController.Type _name;
+            TableItemController.Type _type;
 
             public ItemsSorter(TableItemController.Type type)
             {
-                _name = type;
+                _type = type;
             }
 
             public int Compare(Transform i1, Transform i2)
@@ -57,7 +57,7 @@ namespace MainMenu
                 TableItemController item1 = i1.GetComponent<TableItemController>();
                 TableItemController item2 = i2.GetComponent<TableItemController>();
 
-                return item1.Compare(item2, _name);
+                return item1.Compare(item2, _type);
             }
         }
 
