@@ -573,7 +573,7 @@ public class TownController : OwnedObjectController
     // production counts are lost; the production the upgrades built so far add is applied again.
     _units.Clear();
 
-    LoadProductedUnits();
+    LoadProducedUnits();
 
     for (int status = 1; status <= (int)_status; status++)
     {
@@ -685,7 +685,7 @@ public class TownController : OwnedObjectController
     }
   }
 
-  private void LoadProductedUnits()
+  private void LoadProducedUnits()
   {
     List<string> units = UnitStatsProvider.GetUnitNamesList(_faction, 0);
 
@@ -724,7 +724,7 @@ public class TownController : OwnedObjectController
     foreach (Town.Unit unit in _units)
     {
       // Only units below full production are written; on loading, unlisted units keep the maximum
-      // set by LoadProductedUnits.
+      // set by LoadProducedUnits.
       if (unit._production == unit._productionMax)
       {
         continue;
@@ -869,7 +869,7 @@ public class TownController : OwnedObjectController
 
     // Order matters: units must exist before status upgrades raise their production and before
     // saved production values are matched by name.
-    LoadProductedUnits();
+    LoadProducedUnits();
     DeserializeStatus(node);
     DeserializeSpells(node.SelectSingleNode(".//spells"));
     DeserializeUnits(node.SelectSingleNode(".//production"));
