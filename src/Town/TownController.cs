@@ -631,9 +631,9 @@ public class TownController : OwnedObjectController
 
   private void CreateUnit(UnitStats unit)
   {
-    // newArmy keeps the original garrison so the event reports an army only when a new one was
+    // oldArmy keeps the original garrison so the event reports an army only when a new one was
     // created.
-    ArmyController army = GetArmy(), newArmy = army;
+    ArmyController army = GetArmy(), oldArmy = army;
 
     if (army == null)
     {
@@ -653,7 +653,7 @@ public class TownController : OwnedObjectController
 
     army.UpdateModel();
 
-    WorldUIController.EventOnArmyProduced((newArmy == null) ? army : null);
+    WorldUIController.EventOnArmyProduced((oldArmy == null) ? army : null);
   }
 
   /// <summary>
