@@ -13,14 +13,14 @@ namespace MainMenu
         private GameType _gameType;
 
         /// <summary>
-        /// Expects GameTypeContent; any other content makes lgpc null and the next line throws. Row
+        /// Expects GameTypeContent; any other content makes gtc null and the next line throws. Row
         /// 0 is the autosave and rows 1 to 4 are save slots; a missing file adds an empty row.
         /// </summary>
         public override void Open(PageContent content)
         {
             base.Open(content);
-            GameTypeContent lgpc = content as GameTypeContent;
-            _gameType = lgpc._type;
+            GameTypeContent gtc = content as GameTypeContent;
+            _gameType = gtc._type;
             string path = Application.persistentDataPath + "/" + _gameType.ToString();
             
             UnityHelper.PrepareFolder(path);
