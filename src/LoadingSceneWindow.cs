@@ -64,7 +64,7 @@ public class LoadingSceneWindow : ModalWindow
          float ratio   = actTime / _interval;
          // Progress is the lower of elapsed time over _interval and real load progress, so the bar
          // takes at least two seconds to fill.
-         progress      = Mathf.Min(ratio, (float)_async.progress);
+         progress      = Mathf.Min(ratio, _async.progress);
 
          // Scales 0.9 to about 1.0 so the bar looks full when loading ends.
          _progressBar.material.SetFloat("_progress", progress * 1.11f);

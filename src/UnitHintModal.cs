@@ -23,7 +23,7 @@ public class UnitHintModal : HintModal {
         modal._mainText.text = lives.ToString() + "/" + maxLives.ToString();
         // Fill fraction of lives, e.g. 3 of 12 gives 0.25; a maxLives of zero would divide by
         // zero.
-        modal._bar.fillAmount = (float)lives / (float)maxLives;
+        modal._bar.fillAmount = (float)lives / maxLives;
         // Fortifications have no level, actions or enchantments, so they show their object name
         // and hide the level label.
         if (stats.GetUnitType() != UnitStats.Type.FORTIFICATION) {

@@ -135,11 +135,11 @@ public class UnitStatsWindow : CallbackWindow {
 
         _bars[0]._value.text = unit.GetLives().ToString();
         _bars[0]._valueMax.text = "/" + unit.GetMaxLives().ToString();
-        _bars[0]._bar.material.SetFloat("_progress", (float)unit.GetLives() / (float)unit.GetMaxLives());
+        _bars[0]._bar.material.SetFloat("_progress", (float)unit.GetLives() / unit.GetMaxLives());
 
         _bars[1]._value.text = unit.GetMoves().ToString();
         _bars[1]._valueMax.text = "/" + unit.GetMaxMoves().ToString();
-        _bars[1]._bar.material.SetFloat("_progress", (float)unit.GetMoves() / (float)unit.GetMaxMoves());
+        _bars[1]._bar.material.SetFloat("_progress", (float)unit.GetMoves() / unit.GetMaxMoves());
 
         AttackAbility attack = unit.MainAttackAbility;
         _lives.text = unit.GetMaxLives().ToString();
@@ -166,7 +166,7 @@ public class UnitStatsWindow : CallbackWindow {
             _bars[2]._valueMax.text = "/" + xp2.ToString();
             // Progress is measured within the current level. Example: 100 xp at this level, 250 at
             // the next, 175 now gives (175−100)/150 = 0.5.
-            _bars[2]._bar.material.SetFloat("_progress", (float)(hero.GetExperience() - xp1) / (float)xpd);
+            _bars[2]._bar.material.SetFloat("_progress", (float)(hero.GetExperience() - xp1) / xpd);
             SetArtifacts(hero);
         }
     }

@@ -445,7 +445,7 @@ public class TownController : OwnedObjectController
 
     // Refund is in proportion to days left: gold 300, duration 4, 1 day left gives 300 * 0.25 =
     // 75.
-    float compensation = (float)_daysToConstruct / (float)_construction._duration;
+    float compensation = (float)_daysToConstruct / _construction._duration;
 
     p.AddGold((int)(_construction._gold * compensation));
 
