@@ -30,8 +30,7 @@ public class Modals : MonoBehaviour, IResolutionHandler
    public static Canvas GetCanvas()
    {
       Modals instance = GetInstance();
-      Canvas canvas = instance ? instance.GetComponentInParent<Canvas>() : null;
-      return canvas;
+      return instance ? instance.GetComponentInParent<Canvas>() : null;
    }
 
    //--------------------------------------------------------------------------------

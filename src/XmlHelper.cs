@@ -24,8 +24,7 @@ public class XmlHelper
 		XmlNode docNode = document.DocumentElement;
 		
 		//Одна нода проппускает себя и ищет дальше. (ищет звезду и возлда все ноды с ее тегом).
-		XmlNode node = (pathToNode != string.Empty && docNode != null) ? docNode.SelectSingleNode (pathToNode) : docNode;
-		return node;
+		return (pathToNode != string.Empty && docNode != null) ? docNode.SelectSingleNode (pathToNode) : docNode;
 	}
 
 	public static int2? GetCoordinates (XmlNode node)
