@@ -64,8 +64,6 @@ public class BlackMarketWindow : ModalWindow
             int price = _market.GetArtifactPrice(artifact);
             slot._price.GetComponent<Text>().text = price.ToString();
 
-            PlayerController player = _customer.GetOwner();
-
             // The delegate captures this iteration's artifact and slot, so each item buys its own
             // artifact.
             Modal.ArtifactItem.Create(slot._slot,

@@ -18,7 +18,6 @@ public class TownMigrateModal : ModalWindow {
     {
         TownMigrateModal modal = CreateModal<TownMigrateModal>("townMigrateModal");
         TownController town = panel.GetTown();
-        Town.Construction status = TownStatsProvider.GetStatus((int)town.GetStatus());
         Town.Construction migrateStatus = TownStatsProvider.GetMigrationStatus();
         Faction faction = town.GetOwner().GetFaction();
 

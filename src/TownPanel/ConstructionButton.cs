@@ -31,7 +31,6 @@ namespace TownPanel {
 			bool is_upgrade = upgrade != null;
 			bool has_upgrade = town.GetStatus().HasNext();
 
-			Town.Construction current = TownStatsProvider.GetStatus((int)town.GetStatus());
 			// Next() is read even when the town is at max level; its title and gold are only shown
 			// while HasNext() is true.
 			Town.Construction next = TownStatsProvider.GetStatus((int)town.GetStatus().Next());
