@@ -32,7 +32,7 @@ public class ShipyardWindow : ModalWindow
    public void OnPurchase()
    {
       // Is the player able to pay?
-      if (_visitor.GetGold() < 100)
+      if (_visitor.GetGold() < _gold)
       {
          // Every resource panel shows the shortfall against the visitor's current gold.
          foreach (Transform resourcePanel in _resources)

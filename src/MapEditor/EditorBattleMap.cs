@@ -16,7 +16,7 @@ namespace MapEditor {
             this._subdivision = 5;
             // Texture resolution is _subdivision texels per unit. Linear colour space and no
             // mipmaps keep painted texels exact.
-            _groundTexture = new Texture2D(14 * _subdivision, 20 * _subdivision, TextureFormat.ARGB32, false, true);
+            _groundTexture = new Texture2D(Width * _subdivision, Height * _subdivision, TextureFormat.ARGB32, false, true);
             for(int x = 0; x < _groundTexture.width; x += 1) {
                 for(int y = 0; y < _groundTexture.height; y += 1) {
                     _groundTexture.SetPixel(x, y, Color.black);

@@ -379,7 +379,7 @@ public class TownController : OwnedObjectController
   {
     // A settlement (status 0) never migrates; otherwise a faction different from the owner's is
     // required.
-    return(_status > 0 && _faction.Get() != GetOwner().GetFaction().Get());
+    return(_status > Status.Settlement && _faction.Get() != GetOwner().GetFaction().Get());
   }
 
   public bool CanMigrate()
