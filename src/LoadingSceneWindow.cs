@@ -21,11 +21,11 @@ public class LoadingSceneWindow : ModalWindow
    public static LoadingSceneWindow Create(XmlNode sceneRootNode)
    {
       // Loaded directly rather than through CreateModal, so position and scale are not reset here.
-      LoadingSceneWindow newScene = UnityHelper.CreatePrefab("gui/modals/loadingSceneWindowPrefab", null).GetComponent<LoadingSceneWindow>();
-      newScene._mainText.text = "Loading game.";
-      newScene._sceneRootNode = sceneRootNode;
+      LoadingSceneWindow window = UnityHelper.CreatePrefab("gui/modals/loadingSceneWindowPrefab", null).GetComponent<LoadingSceneWindow>();
+      window._mainText.text = "Loading game.";
+      window._sceneRootNode = sceneRootNode;
 
-      return newScene;
+      return window;
    }
 
    //--------------------------------------------------------------------------------
@@ -64,7 +64,7 @@ public class LoadingSceneWindow : ModalWindow
          float ratio   = actTime / _interval;
          // Progress is the lower of elapsed time over _interval and real load progress, so the bar
          // takes at least two seconds to fill.
-         progress      = Mathf.Min(ratio, (float)_async.progress);
+         progress      = Mathf.Min(ratio, _async.progress);
 
          // Scales 0.9 to about 1.0 so the bar looks full when loading ends.
          _progressBar.material.SetFloat("_progress", progress * 1.11f);

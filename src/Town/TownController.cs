@@ -379,7 +379,7 @@ public class TownController : OwnedObjectController
   {
     // A settlement (status 0) never migrates; otherwise a faction different from the owner's is
     // required.
-    return(_status > 0 && _faction.Get() != GetOwner().GetFaction().Get());
+    return(_status > Status.Settlement && _faction.Get() != GetOwner().GetFaction().Get());
   }
 
   public bool CanMigrate()
@@ -445,7 +445,7 @@ public class TownController : OwnedObjectController
 
     // Refund is in proportion to days left: gold 300, duration 4, 1 day left gives 300 * 0.25 =
     // 75.
-    float compensation = (float)_daysToConstruct / (float)_construction._duration;
+    float compensation = (float)_daysToConstruct / _construction._duration;
 
     p.AddGold((int)(_construction._gold * compensation));
 
@@ -573,7 +573,7 @@ public class TownController : OwnedObjectController
     // production counts are lost; the production the upgrades built so far add is applied again.
     _units.Clear();
 
-    LoadProductedUnits();
+    LoadProducedUnits();
 
     for (int status = 1; status <= (int)_status; status++)
     {
@@ -631,9 +631,9 @@ public class TownController : OwnedObjectController
 
   private void CreateUnit(UnitStats unit)
   {
-    // newArmy keeps the original garrison so the event reports an army only when a new one was
+    // oldArmy keeps the original garrison so the event reports an army only when a new one was
     // created.
-    ArmyController army = GetArmy(), newArmy = army;
+    ArmyController army = GetArmy(), oldArmy = army;
 
     if (army == null)
     {
@@ -653,7 +653,7 @@ public class TownController : OwnedObjectController
 
     army.UpdateModel();
 
-    WorldUIController.EventOnArmyProduced((newArmy == null) ? army : null);
+    WorldUIController.EventOnArmyProduced((oldArmy == null) ? army : null);
   }
 
   /// <summary>
@@ -685,7 +685,7 @@ public class TownController : OwnedObjectController
     }
   }
 
-  private void LoadProductedUnits()
+  private void LoadProducedUnits()
   {
     List<string> units = UnitStatsProvider.GetUnitNamesList(_faction, 0);
 
@@ -724,7 +724,7 @@ public class TownController : OwnedObjectController
     foreach (Town.Unit unit in _units)
     {
       // Only units below full production are written; on loading, unlisted units keep the maximum
-      // set by LoadProductedUnits.
+      // set by LoadProducedUnits.
       if (unit._production == unit._productionMax)
       {
         continue;
@@ -869,7 +869,7 @@ public class TownController : OwnedObjectController
 
     // Order matters: units must exist before status upgrades raise their production and before
     // saved production values are matched by name.
-    LoadProductedUnits();
+    LoadProducedUnits();
     DeserializeStatus(node);
     DeserializeSpells(node.SelectSingleNode(".//spells"));
     DeserializeUnits(node.SelectSingleNode(".//production"));
