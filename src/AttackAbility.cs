@@ -121,10 +121,10 @@ public abstract class AttackAbility : UnitAbility
     protected virtual int CalcBaseDamage(UnitStats attacker, UnitStats tg, Path path)
     {
         // No path is treated as a counterattack for passive bonuses.
-        bool isFirst = path == null;
+        bool isCounter = path == null;
 
         // Magic damage is reduced by resistance, all other types by defense.
-        float damage = GetAttack(attacker, tg, isFirst) - ((_damageType == DamageType.Magic) ? tg.Resistence() : tg.Defense());
+        float damage = GetAttack(attacker, tg, isCounter) - ((_damageType == DamageType.Magic) ? tg.Resistence() : tg.Defense());
 
         if (path != null && path._type == Path.PathType.RANGED && 
             !ShootingFromHigherGround(path) && !attacker.HasPassive<GuidedArrows>())
@@ -163,10 +163,9 @@ public abstract class AttackAbility : UnitAbility
 
     public int GetAttackDamage(UnitStats attacker, UnitStats tg, Path path)
     {
-        // A roll above the block chance means the hit lands, so "blocked" holds the opposite of a
-        // block; a chance of 0 always hits.
-        var blocked = UnityEngine.Random.Range(0, 1.0f) > tg.BlockChance();
-        return blocked ? CalcDamage(attacker, tg, path) : 0;
+        // A roll above the block chance means the hit lands; a chance of 0 always hits.
+        var hits = UnityEngine.Random.Range(0, 1.0f) > tg.BlockChance();
+        return hits ? CalcDamage(attacker, tg, path) : 0;
     }
 
     public virtual int CalcNumAttacks(BattleUnitController attacker, int additionalExhaust = 0)

@@ -133,8 +133,8 @@ public class BattleUnitController : MovingUnitController {
 	}
 
     public override bool CanPassThrough(MovingUnitController unit) {
-        var unitStats = unit.GetComponent<BattleUnitController>();
-        return unitStats != null && unitStats.HasPassWallOrFlying();
+        var battleUnit = unit.GetComponent<BattleUnitController>();
+        return battleUnit != null && battleUnit.HasPassWallOrFlying();
     }
 
     public bool HasPassWallOrFlying() {

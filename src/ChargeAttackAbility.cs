@@ -13,10 +13,10 @@ class ChargeAttackAbility : MeeleAttackAbility
 
         // The charge distance is one action point's worth of moves, e.g. 6 moves over 2 points
         // needs a path of at least 3.
-        int max = attacker.GetMaxMoves() / attacker.GetMaxActionPoints();
+        int chargeDistance = attacker.GetMaxMoves() / attacker.GetMaxActionPoints();
         var last = GetOccupyingObject<BattleUnitController>(path != null ? path.Last() : null);
         // Requires a unit at the path's end other than the attacker.
-        return last != null && last._stats != attacker && pathLength >= max;
+        return last != null && last._stats != attacker && pathLength >= chargeDistance;
     }
 
     protected override int CalcBaseDamage(UnitStats attacker, UnitStats tg, Path path)

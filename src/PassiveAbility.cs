@@ -265,9 +265,9 @@ public bool IsBattlePassive() { return (_source.GetPriority() == PassiveAbility.
 			return null;
 		}
 
-		PassiveAbility magic = Ability.Create(node) as PassiveAbility;
+		PassiveAbility passive = Ability.Create(node) as PassiveAbility;
 		// With no source the passive is its own source.
-		magic._source = source != null ? source : magic;
-		return magic;
+		passive._source = source != null ? source : passive;
+		return passive;
 	}
 }

@@ -150,12 +150,12 @@ public class UnitPanelController : PanelController {
 
 	void UpdateActionPoints() {
 		int n = 0;
-		int i = _unit.GetActionPoints();
+		int actionPoints = _unit.GetActionPoints();
 		int maxActions = _unit.GetMaxActionPoints();
 		foreach (var icon in _actions) {
 			icon.transform.parent.gameObject.SetActive(n < maxActions);
 			// Action point slots beyond the maximum are hidden; spent ones are tinted dark.
-			icon.color = n < i ? Color.white : new Color(0x37 / 255.0f, 0x2d / 255.0f, 0x4b / 255.0f);
+			icon.color = n < actionPoints ? Color.white : new Color(0x37 / 255.0f, 0x2d / 255.0f, 0x4b / 255.0f);
 			n += 1;
 		}
 	}
