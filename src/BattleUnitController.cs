@@ -305,7 +305,7 @@ public class BattleUnitController : MovingUnitController {
 		}
 	}
 
-	public void RemovePassiveWithSoure(IPassiveSource source) {
+	public void RemovePassiveWithSource(IPassiveSource source) {
 		// Iterates backwards because RemovePassive removes items from the list.
 		for (int i = _stats.Passives.Count - 1; i >= 0; --i) {
 			var passive = _stats.Passives[i];

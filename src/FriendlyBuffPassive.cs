@@ -63,7 +63,7 @@ public class FriendlyBuffPassive : PassiveAbility
 			// The same filter applies on removal, so a target that became invalid keeps the buff.
 			if (IsValidTarget(unit, target))
 			{
-				target.RemovePassiveWithSoure(this);
+				target.RemovePassiveWithSource(this);
 			}
 		}
 	}

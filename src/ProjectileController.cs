@@ -12,7 +12,7 @@ public class ProjectileController : MonoBehaviour {
     private Vector3 _to;
     private float _startTime;
     private float _interval;
-		public bool _balisticCurve;
+		public bool _ballisticCurve;
 		private float _ballisticRaise = 0.1f;
 
 	public GameObject _explosion;
@@ -87,7 +87,7 @@ public class ProjectileController : MonoBehaviour {
         if (percent < 1.0f) {
             Vector3 lastPosition = transform.position;
             transform.position = Vector3.Lerp(_from, _to, percent);
-			if (_balisticCurve) {
+			if (_ballisticCurve) {
 				float dist = (_from - _to).magnitude;
 				// The arc peaks halfway at a tenth of the distance, e.g. 1 unit high over 10.
 				float height = Mathf.Sin(percent * Mathf.PI) * dist * _ballisticRaise;
