@@ -170,8 +170,7 @@ public abstract class AttackAbility : UnitAbility
 
     public virtual int CalcNumAttacks(BattleUnitController attacker, int additionalExhaust = 0)
     {
-        int attackTimes = attacker.GetActionPoints(additionalExhaust);        
-        return attackTimes;
+        return attacker.GetActionPoints(additionalExhaust);
     }
 
     public virtual IAction CreateAttackAction(BattleUnitController attacker, BattleUnitController target, Path origPath)

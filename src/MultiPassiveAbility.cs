@@ -101,8 +101,7 @@ public class HeroStats : UnitStats {
 
 	override public int ExperienceFor() {
 		// Level 3 gives 2*3*10 = 60 experience.
-		int res = 2 * Level * 10;
-		return res;
+		return 2 * Level * 10;
 	}
 
 	override public int GoldFor() {
@@ -133,8 +132,7 @@ public class HeroStats : UnitStats {
 	public void RemoveArtifact(Artifact artifact) {
 		_artifacts.Remove(artifact);
 		PassiveRemove(artifact);
-		var disableAtpassives = artifact.GetPassives();
-        foreach (var passive in disableAtpassives) {
+        foreach (var passive in artifact.GetPassives()) {
 			PassiveRemove(passive);
         }
 	}

@@ -45,8 +45,6 @@ public class ProjectileSpell : DamageSpellAbility
 
     protected override void OnEffectCallback(GameObject selection, GameUIController ui)
     {
-        TargetController target = GetOccupyingObject<TargetController>(selection);
-
         FireProjectile(selection, ui);
     }
 }

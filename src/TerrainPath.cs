@@ -205,7 +205,6 @@ public class TerrainPath : MapPath
         float z = GetPoint(z1, z2, ratio);
 
         Vector3 p = new Vector3(x, 0f, z);
-        Vector3 n = v1n * (1f - ratio) + v2n * ratio;
 
         vertices.Add(p + new Vector3(-dir.z, 0.01f, dir.x) * _width);
         vertices.Add(p + new Vector3(dir.z, 0.01f, -dir.x) * _width);

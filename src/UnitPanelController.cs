@@ -134,8 +134,6 @@ public class UnitPanelController : PanelController {
 		if (_unit.GetActionPoints() <= 0) {
 			return;
 		}
-		var magicAbility = ability as MagicAbility;
-
 		_ui.OnSelectAbility(ability, _unit.gameObject);
 		SelectAbility(ability);
 	}
@@ -199,8 +197,6 @@ public class UnitPanelController : PanelController {
 
 		_count.gameObject.SetActive(unit.GetCount() > 1);
 		_count.text = "" + unit.GetCount();
-
-		var action = unit.MainAttackAbility;
 
 		var actionPoints = _unit.GetActionPoints();
 
