@@ -193,7 +193,7 @@ public class TerrainPath : MapPath
 
       for (int i = 1; i < N; i++)
       {
-        float ratio = (float)i / (float)N;
+        float ratio = (float)i / N;
 
         float x1 = GetPoint(v0.x, p0.x, ratio);
         float z1 = GetPoint(v0.z, p0.z, ratio);

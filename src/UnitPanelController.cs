@@ -142,7 +142,7 @@ public class UnitPanelController : PanelController {
 		foreach (Transform child in _abilities) {
 			var abilityItem = child.GetComponent<UnitAbilityItem>();
 			// Compares references, so the item is selected only for the same ability object.
-			abilityItem.Select((object)ability == (object)abilityItem.GetAbility());
+			abilityItem.Select(ability == abilityItem.GetAbility());
 		}
 	}
 
@@ -188,8 +188,8 @@ public class UnitPanelController : PanelController {
 
 
 		// A zero maximum would divide by zero, so units need positive max lives and max moves.
-		_lifeBar.SetFloat("_progress", (float)_livesLast / maxLives);
-		_moveBar.SetFloat("_progress", (float)_movementLast / maxMoves);
+		_lifeBar.SetFloat("_progress", _livesLast / maxLives);
+		_moveBar.SetFloat("_progress", _movementLast / maxMoves);
 
 		UnitStats unit = _unit.GetUnitStats();
 		if (_hasMana) {
