@@ -256,7 +256,7 @@ public class BattleUnitController : MovingUnitController {
 			yield return new WaitForSeconds(delay);
 		}
 		// Negative values (damage) are shown red, positive (healing) green.
-		var color = value < 0 ? new Color(1f, 0.09803f, 0.09803f) : new Color(0.13725f, 0.82352f, 0.09803f);
+		var color = value < 0 ? Config.Colors.Red : Config.Colors.Green;
 		FX.DamageEffectController.Create(this, value, lives, color);
 	}
 
