@@ -36,10 +36,10 @@ class BattleBuff : DeepCopyPassive
 
 	protected virtual PassiveAbility AddPassive(BattleUnitController unit)
 	{
-		PassiveAbility target = PassiveAbility.Create(_addPassive, null);
+		PassiveAbility passive = PassiveAbility.Create(_addPassive, null);
 		// Keeps what AddPassive returns, which may differ from the instance passed in.
-		target = unit.AddPassive(target);
-		return target;
+		passive = unit.AddPassive(passive);
+		return passive;
 	}
 
 	// Overriden
