@@ -133,8 +133,8 @@ public class BattleUnitController : MovingUnitController {
 	}
 
     public override bool CanPassThrough(MovingUnitController unit) {
-        var unitStats = unit.GetComponent<BattleUnitController>();
-        return unitStats != null && unitStats.HasPassWallOrFlying();
+        var battleUnit = unit.GetComponent<BattleUnitController>();
+        return battleUnit != null && battleUnit.HasPassWallOrFlying();
     }
 
     public bool HasPassWallOrFlying() {
@@ -256,7 +256,7 @@ public class BattleUnitController : MovingUnitController {
 			yield return new WaitForSeconds(delay);
 		}
 		// Negative values (damage) are shown red, positive (healing) green.
-		var color = value < 0 ? new Color(1f, 0.09803f, 0.09803f) : new Color(0.13725f, 0.82352f, 0.09803f);
+		var color = value < 0 ? Config.Colors.Red : Config.Colors.Green;
 		FX.DamageEffectController.Create(this, value, lives, color);
 	}
 
@@ -305,7 +305,7 @@ public class BattleUnitController : MovingUnitController {
 		}
 	}
 
-	public void RemovePassiveWithSoure(IPassiveSource source) {
+	public void RemovePassiveWithSource(IPassiveSource source) {
 		// Iterates backwards because RemovePassive removes items from the list.
 		for (int i = _stats.Passives.Count - 1; i >= 0; --i) {
 			var passive = _stats.Passives[i];

@@ -193,7 +193,7 @@ public class TerrainPath : MapPath
 
       for (int i = 1; i < N; i++)
       {
-        float ratio = (float)i / (float)N;
+        float ratio = (float)i / N;
 
         float x1 = GetPoint(v0.x, p0.x, ratio);
         float z1 = GetPoint(v0.z, p0.z, ratio);
@@ -205,7 +205,6 @@ public class TerrainPath : MapPath
         float z = GetPoint(z1, z2, ratio);
 
         Vector3 p = new Vector3(x, 0f, z);
-        Vector3 n = v1n * (1f - ratio) + v2n * ratio;
 
         vertices.Add(p + new Vector3(-dir.z, 0.01f, dir.x) * _width);
         vertices.Add(p + new Vector3(dir.z, 0.01f, -dir.x) * _width);

@@ -134,8 +134,6 @@ public class UnitPanelController : PanelController {
 		if (_unit.GetActionPoints() <= 0) {
 			return;
 		}
-		var magicAbility = ability as MagicAbility;
-
 		_ui.OnSelectAbility(ability, _unit.gameObject);
 		SelectAbility(ability);
 	}
@@ -144,18 +142,18 @@ public class UnitPanelController : PanelController {
 		foreach (Transform child in _abilities) {
 			var abilityItem = child.GetComponent<UnitAbilityItem>();
 			// Compares references, so the item is selected only for the same ability object.
-			abilityItem.Select((object)ability == (object)abilityItem.GetAbility());
+			abilityItem.Select(ability == abilityItem.GetAbility());
 		}
 	}
 
 	void UpdateActionPoints() {
 		int n = 0;
-		int i = _unit.GetActionPoints();
+		int actionPoints = _unit.GetActionPoints();
 		int maxActions = _unit.GetMaxActionPoints();
 		foreach (var icon in _actions) {
 			icon.transform.parent.gameObject.SetActive(n < maxActions);
 			// Action point slots beyond the maximum are hidden; spent ones are tinted dark.
-			icon.color = n < i ? Color.white : new Color(0x37 / 255.0f, 0x2d / 255.0f, 0x4b / 255.0f);
+			icon.color = n < actionPoints ? Color.white : new Color(0x37 / 255.0f, 0x2d / 255.0f, 0x4b / 255.0f);
 			n += 1;
 		}
 	}
@@ -190,8 +188,8 @@ public class UnitPanelController : PanelController {
 
 
 		// A zero maximum would divide by zero, so units need positive max lives and max moves.
-		_lifeBar.SetFloat("_progress", (float)_livesLast / maxLives);
-		_moveBar.SetFloat("_progress", (float)_movementLast / maxMoves);
+		_lifeBar.SetFloat("_progress", _livesLast / maxLives);
+		_moveBar.SetFloat("_progress", _movementLast / maxMoves);
 
 		UnitStats unit = _unit.GetUnitStats();
 		if (_hasMana) {
@@ -199,8 +197,6 @@ public class UnitPanelController : PanelController {
 
 		_count.gameObject.SetActive(unit.GetCount() > 1);
 		_count.text = "" + unit.GetCount();
-
-		var action = unit.MainAttackAbility;
 
 		var actionPoints = _unit.GetActionPoints();
 
