@@ -2,13 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// The camera rig over the ground plane: its x and z are the point looked at, the main camera rides
-/// on it. Move glides there, SetPosition jumps; zoom is the camera's world size of a pixel.
+/// on it. Move glides there, SetPosition jumps; zoom is the camera's orthographic size.
 /// </summary>
 public class CameraController : MonoBehaviour
 {
     public Camera _mainCamera;
-    public float _zoomInSize = 0.01f;
-    public float _zoomOutSize = 0.03f;
+    public float _zoomInSize = 3.6f;
+    public float _zoomOutSize = 10.8f;
     /// <summary>
     /// Share of the remaining distance covered per second while gliding.
     /// </summary>
@@ -56,12 +56,12 @@ public class CameraController : MonoBehaviour
 
     public void ZoomIn()
     {
-        _mainCamera.pixelSize = _zoomInSize;
+        _mainCamera.orthographicSize = _zoomInSize;
     }
 
     public void ZoomOut()
     {
-        _mainCamera.pixelSize = _zoomOutSize;
+        _mainCamera.orthographicSize = _zoomOutSize;
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class CameraController : MonoBehaviour
     {
         if (_canZoom)
         {
-            _mainCamera.pixelSize = Mathf.Clamp(_mainCamera.pixelSize - value * (_zoomOutSize - _zoomInSize), _zoomInSize, _zoomOutSize);
+            _mainCamera.orthographicSize = Mathf.Clamp(_mainCamera.orthographicSize - value * (_zoomOutSize - _zoomInSize), _zoomInSize, _zoomOutSize);
         }
     }
 

@@ -211,11 +211,13 @@ namespace UnityEngine
 
     /// <summary>
     /// A plain top-down camera over the ground plane: the screen's centre lies under the camera,
-    /// and a pixel is `pixelSize` world units.
+    /// and the screen's height spans twice `orthographicSize` world units.
     /// </summary>
     public class Camera : Behaviour
     {
-        public float pixelSize = 0.02f;
+        public float orthographicSize = 7.2f;
+
+        float pixelSize { get { return orthographicSize * 2f / Screen.height; } }
 
         public static Camera main
         {
