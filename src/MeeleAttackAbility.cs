@@ -155,7 +155,7 @@ public class MeeleAttackAbility : AttackAbility {
 			}
 			MoveAction moveAction = new MoveAction(unit, unit.SelectedPath, MovementEffect(unit, unit.SelectedPath));
 			if (!moveAction.CanMove()) {
-				return AbilityReturn.Failed;;
+				return AbilityReturn.Failed;
 			}
 			GameUIController.ActionHandler handler = null;
 			// The last path hex is the target's own hex, so it is cut from the move; origPath
