@@ -32,7 +32,7 @@ public class Trigger
   private XmlNode _summonNode;
 
   /// <summary>
-  /// All trigges are non-repetetive with such method
+  /// All triggers are non-repetitive with such method
   /// </summary>
   public bool IsRepetitive
   {
