@@ -307,8 +307,9 @@ public class ArmyController : MovingUnitController
   /// </summary>
   public void AddUnit(UnitStats unitDesc) {
     List<int> indexes = new List<int>() { 2, 3, 1, 4, 0, 5 };
+    bool newKind = !_units.Exists(u => u != null && UnitStats.EqualType(unitDesc, u._desc));
     foreach (int i in indexes) {
-      if (_units[i] == null && !_units.Exists(u => u != null && UnitStats.EqualType(unitDesc, u._desc))) {         // empty slot found
+      if (_units[i] == null && newKind) {         // empty slot found
         _units[i] = new ArmyUnit(unitDesc, true);
         UpdateModel();
         break;
